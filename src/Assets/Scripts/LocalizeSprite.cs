@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class LocalizeSprite : MonoBehaviour 
+{
+	public bool m_disableOnOtherThanEnglish = true;
+		
+	void Start () 
+	{
+		if (LocalizationScript.Instance.GetLanguage() != LocalizationScript.Language.ENGLISH)
+		{
+			gameObject.SetActive(false);
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class LookAtTarget : MonoBehaviour {
+	
+	public Transform m_target;
+	private Transform m_realTarget;
+	private bool m_lookAt;
+	
+	void Start()
+	{
+		m_realTarget = m_target;
+		m_lookAt = true;
+	}
+	
+	void Update()
+	{
+		m_realTarget.position = Vector3.Lerp(m_realTarget.position, m_target.position, Time.deltaTime*10f);
+		Camera.main.transform.LookAt(m_realTarget);
+	}
+	
+	public void EnableLookAt(bool p_lookAt)
+	{
+		m_lookAt = p_lookAt;
+	}
+}
