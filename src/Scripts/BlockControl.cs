@@ -267,7 +267,7 @@ public class BlockControl : MonoBehaviour {
 			return false; 
 		}
 		
-		GameObject[] gameplayAreaColliders = s_gameplayManager.GetComponent<LevelControl>().GetLevelBoundsColliders();
+		GameObject[] gameplayAreaColliders = s_gameplayManager.GetComponent<LevelControl>().GetLevelBoundsColliders().ToArray();
 		foreach(GameObject gameplayArea in gameplayAreaColliders)
 		{
 			Bounds areaBounds = gameplayArea.GetComponent<Collider>().bounds;

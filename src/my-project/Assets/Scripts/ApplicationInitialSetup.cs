@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class ApplicationInitialSetup : MonoBehaviour {
+public partial class ApplicationInitialSetup : MonoBehaviour {
 	
 	public static bool	s_musicEnabled;
 	public static bool	s_soundsEnabled;

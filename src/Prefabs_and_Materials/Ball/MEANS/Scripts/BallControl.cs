@@ -170,7 +170,7 @@ public class BallControl : MonoBehaviour
         m_sealGapDisableFX.SetActive(false);
     }
 
-    public void Reset(bool p_resetOnNewLevel)
+    public void Reset(bool p_resetOnNewLevel=true)
     {
 		this.GetComponent<Rigidbody>().mass = s_initialBallMass;
         this.transform.localScale = s_initialBallScale;
@@ -480,7 +480,7 @@ public class BallControl : MonoBehaviour
                         lineRendererDestinationIndex = 2;
                     }
                     m_lineRenderer.GetComponent<LineRenderer>().SetPosition(lineRendererDestinationIndex, hitCollider.gameObject.transform.position);
-                    hitCollider.gameObject.GetComponent<BlockControl>().BlockHitted(false);
+                    hitCollider.gameObject.GetComponent<BlockControl>().BlockHitted(false, gameObject);
                 }
             }
 			GameplayManagerScript.mInstance.GetComponent<SoundsManager>().UpdateElectricBallSound(currentDestroyedBlocksCount);
@@ -1015,7 +1015,7 @@ public class BallControl : MonoBehaviour
 
     bool IsOutsideGameplayArea()
     {
-        GameObject[] bounds = m_gameplayManager.GetComponent<LevelControl>().GetLevelBoundsColliders_withoutBottomCollider();
+        GameObject[] bounds = m_gameplayManager.GetComponent<LevelControl>().GetLevelBoundsColliders_withoutBottomCollider().ToArray();
         foreach (GameObject go in bounds)
         {
             Bounds b = go.GetComponent<Collider>().bounds;

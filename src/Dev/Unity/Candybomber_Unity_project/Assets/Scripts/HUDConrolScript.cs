@@ -245,7 +245,7 @@ public class HUDConrolScript : MonoBehaviour
 				{
 					m_magneticButton.SetActive(true);
 					m_magneticButton.GetComponent<Collider>().enabled = true;
-					GameplayManagerScript.mInstance.GetComponent<TutorialControlScript>().InitTutorialStep(3);
+					GameplayManagerScript.mInstance.GetComponent<TutorialControlScript>().InitTutorialStep(3, 0f);
 				}
 			}
 		}

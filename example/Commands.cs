@@ -1,0 +1,153 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Prime31;
+using UnityEngine;
+
+// The player's side of the start: reads one command a line and plays Unity's part (see README).
+public class Commands
+{
+	private readonly TextWriter m_out;
+	private Vector2? m_lastTouch;
+	private string m_scene;
+
+	public Commands(TextWriter output)
+	{
+		m_out = output;
+	}
+
+	public void Start()
+	{
+		Scenes.RegisterAll();
+		Host.LoadScene(Scenes.First);
+		ReportScene();
+	}
+
+	public bool Execute(string line)
+	{
+		string[] a = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length == 0 || a[0].StartsWith("#"))
+			return true;
+		int need = " wait tap key prefs alert ".Contains(" " + a[0] + " ") ? 2 : " hold screen hit enter exit ".Contains(" " + a[0] + " ") ? 3 : a[0] == "touch" ? 4 : a[0] == "move" ? 5 : 1;
+		if (a.Length < need)
+			throw new ArgumentException(a[0] + " needs " + (need - 1) + " argument(s)");
+		switch (a[0])
+		{
+		case "wait": Host.Run(F(a[1])); break;
+		case "tap": Send(a[1], b => b.m_click); break;
+		case "hold":
+			Send(a[1], b => b.m_down);
+			Host.Run(F(a[2]));
+			Send(a[1], b => b.m_up);
+			break;
+		case "touch": Touch(a); break;
+		case "key":
+			Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true));
+			Host.Frame();
+			break;
+		case "screen": Host.SetScreen(int.Parse(a[1]), int.Parse(a[2])); break;
+		case "hit": Host.Hit(Find(a[1]), Find(a[2])); break;
+		case "enter": Host.Enter(Find(a[1]), Find(a[2])); break;
+		case "exit": Host.Exit(Find(a[1]), Find(a[2])); break;
+		case "move": Find(a[1]).transform.position = new Vector3(F(a[2]), F(a[3]), F(a[4])); break;
+		case "alert": EtceteraAndroidManager.AnswerAlert(a[1]); break;
+		case "look": if (a.Length > 1) LookAt(a[1]); else Look(); break;
+		case "prefs": m_out.WriteLine(a[1] + " = " + Pref(a[1])); break;
+		case "quit": return false;
+		default: m_out.WriteLine("unknown command: " + a[0]); break;
+		}
+		ReportScene();
+		return !Host.QuitRequested;
+	}
+
+	private static float F(string s)
+	{
+		return float.Parse(s, CultureInfo.InvariantCulture);
+	}
+
+	private GameObject Find(string name)
+	{
+		GameObject go = Host.FindAny(name);
+		if (go == null)
+			throw new ArgumentException("no object named " + name);
+		return go;
+	}
+
+	private void Send(string name, Func<UIButton, string> method)
+	{
+		GameObject go = Find(name);
+		UIButton button = go.GetComponent<UIButton>();
+		if (button == null)
+			throw new ArgumentException(name + " is not a button");
+		if (!go.activeInHierarchy)
+		{
+			m_out.WriteLine(name + " is not active");
+			return;
+		}
+		if (method(button) != null)
+			button.m_target.SendMessage(method(button), SendMessageOptions.DontRequireReceiver);
+	}
+
+	private void Touch(string[] a)
+	{
+		TouchPhase phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), a[1], true);
+		Vector2 position = new Vector2(F(a[2]), F(a[3]));
+		Touch t = new Touch();
+		t.phase = phase;
+		t.position = position;
+		t.deltaPosition = phase == TouchPhase.Began || m_lastTouch == null ? Vector2.zero : position - m_lastTouch.Value;
+		t.deltaTime = Time.deltaTime;
+		t.tapCount = a.Length > 4 ? int.Parse(a[4]) : 1;
+		m_lastTouch = phase == TouchPhase.Ended ? (Vector2?)null : position;
+		Host.SetTouches(t);
+		Host.Frame();
+	}
+
+	private static string Pref(string key)
+	{
+		if (!PlayerPrefs.HasKey(key))
+			return "(none)";
+		string s = PlayerPrefs.GetString(key, "\0");
+		if (s != "\0")
+			return s;
+		float f = PlayerPrefs.GetFloat(key, float.NaN);
+		return float.IsNaN(f) ? PlayerPrefs.GetInt(key).ToString() : f.ToString(CultureInfo.InvariantCulture);
+	}
+
+	private void ReportScene()
+	{
+		if (Host.CurrentScene != m_scene)
+		{
+			m_scene = Host.CurrentScene;
+			m_out.WriteLine("scene: " + m_scene);
+		}
+	}
+
+	public void Look()
+	{
+		m_out.WriteLine("scene: " + Host.CurrentScene);
+		foreach (GameObject go in Host.SceneObjects.Where(o => o.activeInHierarchy))
+		{
+			tk2dTextMesh mesh = go.GetComponent<tk2dTextMesh>();
+			GUIText gui = go.GetComponent<GUIText>();
+			if (mesh != null && mesh.enabled && !string.IsNullOrEmpty(mesh.text))
+				m_out.WriteLine("  " + go.name + ": " + mesh.text);
+			if (gui != null && gui.enabled && !string.IsNullOrEmpty(gui.text))
+				m_out.WriteLine("  " + go.name + ": " + gui.text);
+		}
+		if (iTween.CameraFadeAmount > 0)
+			m_out.WriteLine("  camera fade: " + iTween.CameraFadeAmount.ToString("0.00", CultureInfo.InvariantCulture));
+		if (EtceteraAndroid.OpenAlertTitle != null)
+			m_out.WriteLine("  alert: " + EtceteraAndroid.OpenAlertTitle);
+	}
+
+	private void LookAt(string name)
+	{
+		GameObject go = Find(name);
+		Transform t = go.transform;
+		m_out.WriteLine(go.name + (go.activeInHierarchy ? " active" : " inactive") + " position " + t.position + " scale " + t.localScale);
+		foreach (Component c in go.GetComponents<Component>())
+			m_out.WriteLine("  " + c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : ""));
+	}
+}

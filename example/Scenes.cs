@@ -1,0 +1,12 @@
+using UnityEngine;
+
+// Registers every scene builder; the first one is the scene the game starts in.
+public static class Scenes
+{
+	public const string First = "IntroScene";
+
+	public static void RegisterAll()
+	{
+		Host.RegisterScene(First, IntroScene.Build);
+	}
+}

@@ -1,0 +1,36 @@
+// Stand-in for Unity's physics engine (headless): the host delivers the contacts and trigger events.
+namespace UnityEngine {
+
+public static partial class Host {
+	static bool Touching(GameObject a, GameObject b, out Collider ca, out Collider cb) {
+		ca = a != null ? a.GetComponent<Collider>() : null; cb = b != null ? b.GetComponent<Collider>() : null;
+		if (a == null || b == null || !a.activeInHierarchy || !b.activeInHierarchy) return false;
+		if (ca != null && !ca.enabled || cb != null && !cb.enabled) return false;
+		return ca == null || cb == null || !Physics.GetIgnoreCollision(ca, cb);
+	}
+	static Rigidbody BodyOf(GameObject g, Collider c) { return c != null ? c.attachedRigidbody : g.GetComponent<Rigidbody>(); }
+	static Collision Describe(GameObject other, Collider oc, Rigidbody orb, Vector3 rel, Vector3 p, Vector3 n) {
+		return new Collision { gameObject = other, collider = oc, rigidbody = orb, relativeVelocity = rel, contacts = new[] { new ContactPoint { point = p, normal = n } } };
+	}
+	public static void Hit(GameObject a, GameObject b) {
+		Collider ca, cb;
+		if (!Touching(a, b, out ca, out cb)) return;
+		Rigidbody ra = BodyOf(a, ca), rb = BodyOf(b, cb);
+		Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
+		Vector3 pa = a.transform.position, pb = b.transform.position;
+		Vector3 p = cb != null ? cb.ClosestPointOnBounds(pa) : (pa + pb) * 0.5f, n = (pa - p).normalized;
+		if (n == Vector3.zero) n = (pa - pb).normalized;
+		Collision forA = Describe(b, cb, rb, vb - va, p, n), forB = Describe(a, ca, ra, va - vb, p, -n);
+		a.SendMessage("OnCollisionEnter", forA, SendMessageOptions.DontRequireReceiver);
+		if (b != null && b.activeInHierarchy) b.SendMessage("OnCollisionEnter", forB, SendMessageOptions.DontRequireReceiver);
+	}
+	static void Trigger(string message, GameObject a, GameObject b) {
+		Collider ca, cb;
+		if (!Touching(a, b, out ca, out cb)) return;
+		a.SendMessage(message, cb, SendMessageOptions.DontRequireReceiver);
+		if (b != null && b.activeInHierarchy) b.SendMessage(message, ca, SendMessageOptions.DontRequireReceiver);
+	}
+	public static void Enter(GameObject a, GameObject b) { Trigger("OnTriggerEnter", a, b); }
+	public static void Exit(GameObject a, GameObject b) { Trigger("OnTriggerExit", a, b); }
+}
+}
