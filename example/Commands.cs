@@ -131,9 +131,11 @@ public class Commands
 		{
 			tk2dTextMesh mesh = go.GetComponent<tk2dTextMesh>();
 			GUIText gui = go.GetComponent<GUIText>();
-			if (mesh != null && mesh.enabled && !string.IsNullOrEmpty(mesh.text))
+			if (Hidden(go.transform))
+				continue;
+			if (mesh != null && mesh.enabled && mesh.color.a > 0 && !string.IsNullOrEmpty(mesh.text))
 				m_out.WriteLine("  " + go.name + ": " + mesh.text);
-			if (gui != null && gui.enabled && !string.IsNullOrEmpty(gui.text))
+			if (gui != null && gui.enabled && gui.color.a > 0 && !string.IsNullOrEmpty(gui.text))
 				m_out.WriteLine("  " + go.name + ": " + gui.text);
 		}
 		if (iTween.CameraFadeAmount > 0)
@@ -142,12 +144,21 @@ public class Commands
 			m_out.WriteLine("  alert: " + EtceteraAndroid.OpenAlertTitle);
 	}
 
+	private static bool Hidden(Transform t)
+	{
+		for (; t != null; t = t.parent)
+			if (t.localScale.x == 0 || t.localScale.y == 0)
+				return true;
+		return false;
+	}
+
 	private void LookAt(string name)
 	{
 		GameObject go = Find(name);
 		Transform t = go.transform;
 		m_out.WriteLine(go.name + (go.activeInHierarchy ? " active" : " inactive") + " position " + t.position + " scale " + t.localScale);
 		foreach (Component c in go.GetComponents<Component>())
-			m_out.WriteLine("  " + c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : ""));
+			m_out.WriteLine("  " + c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : "")
+				+ (c is Rigidbody ? " velocity " + ((Rigidbody)c).velocity : ""));
 	}
 }

@@ -9,6 +9,8 @@ public static class IntroScene
 		camera.AddComponent<Camera>();
 		GameObject fade = global::Build.Obj("InitialFade", camera);
 		global::Build.Art(fade);
+		MenuScene.Localization();
+		global::Build.Obj("ApplicationInitialSetup").AddComponent<ApplicationInitialSetup>();
 		GameObject intro = global::Build.Obj("IntroController");
 		intro.AddComponent<IntroController>().m_initialFade = fade;
 	}

@@ -8,5 +8,8 @@ public static class Scenes
 	public static void RegisterAll()
 	{
 		Host.RegisterScene(First, IntroScene.Build);
+		Host.RegisterScene("MenuSceneNew_v2", MenuScene.Build);
+		Host.RegisterScene("LoadingScene", LoadingScene.Build);
+		Host.RegisterScene("GameplayScene_v2", GameplayScene.Build);
 	}
 }
