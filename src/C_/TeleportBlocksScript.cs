@@ -17,7 +17,7 @@ public class TeleportBlocksScript : MonoBehaviour
         m_InOuts = new List<GameObject>();
         foreach (Transform child in gameObject.transform)
         {
-            child.gameObject.AddComponent<TeleportInScript>();
+            child.gameObject.AddComponent<TeleportBlocksInScript>();
             m_InOuts.Add(child.gameObject);
         }
 

@@ -63,7 +63,7 @@ public class Temp_onDevSettingsScript : MonoBehaviour {
 	
 	public void OnSliderChange_blockS(){
 		
-		float HSBLValue  = m_lightShadowScrollBar.GetComponent<tk2dUIScrollbar>().Value;
+		float HSBLValue  = m_blocksS_slider.GetComponent<tk2dUIScrollbar>().Value;
 					
 		float minScale = 0.0f;
 		float maxScale = 1.0f;
@@ -72,6 +72,6 @@ public class Temp_onDevSettingsScript : MonoBehaviour {
 		
 		tmpValue*=255;
 		
-		m_lightShadowText.text = (tmpValue).ToString();
+		m_blocksS.text = (tmpValue).ToString();
 	}
 }

@@ -99,7 +99,7 @@ public class BonusControl : MonoBehaviour {
 		m_mainCamera.SetActive(true);
 		if ( m_frogCamera != null) m_frogCamera.SetActive(false);
 		
-		if ( m_frogCamera != null) m_frogCamera.transform.localRotation = m_initialMainCameraRotation;
+		if ( m_frogCamera != null) m_frogCamera.transform.localRotation = m_initialFrogCameraRotation;
 		m_mainCamera.transform.localRotation = m_initialMainCameraRotation;
 
 		m_activateLightBallInNextFrame = false;
@@ -386,7 +386,7 @@ public class BonusControl : MonoBehaviour {
 				
 					GameObject newBonusObject = null;
 					
-					GameObject bonusObjectToSpawn = null;
+					GameObject bonusObjectToSpawn = m_pickableBonusItem_unknown;
 					
 					if (i==BONUS_TYPE_MULTI_BALL2) {
 						bonusObjectToSpawn = m_pickableBonusItem_multi2;

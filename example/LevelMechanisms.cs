@@ -1,0 +1,14 @@
+using UnityEngine;
+
+// The level designer's part of the placeholder layouts: every level object carries its own ID, as in the game's levels,
+// since the scripted actions and the blocks dropper re-point their connected objects to the level's copies by it.
+public static class LevelMechanisms
+{
+	public static void Add(GameObject level, int nr)
+	{
+		int id = 1000;
+		foreach (Transform t in level.GetComponentsInChildren<Transform>(true))
+			if (t.GetComponent<ID>() == null)
+				t.gameObject.AddComponent<ID>().m_ID = ++id;
+	}
+}
