@@ -29,7 +29,7 @@ public class Commands
 		string[] a = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 		if (a.Length == 0 || a[0].StartsWith("#"))
 			return true;
-		int need = " wait tap key prefs alert ".Contains(" " + a[0] + " ") ? 2 : " hold screen hit enter exit ".Contains(" " + a[0] + " ") ? 3 : a[0] == "touch" ? 4 : a[0] == "move" ? 5 : 1;
+		int need = " wait tap key prefs alert pause ".Contains(" " + a[0] + " ") ? 2 : " hold screen hit enter exit ".Contains(" " + a[0] + " ") ? 3 : a[0] == "touch" ? 4 : a[0] == "move" ? 5 : 1;
 		if (a.Length < need)
 			throw new ArgumentException(a[0] + " needs " + (need - 1) + " argument(s)");
 		switch (a[0])
@@ -51,8 +51,9 @@ public class Commands
 		case "enter": Host.Enter(Find(a[1]), Find(a[2])); break;
 		case "exit": Host.Exit(Find(a[1]), Find(a[2])); break;
 		case "move": Find(a[1]).transform.position = new Vector3(F(a[2]), F(a[3]), F(a[4])); break;
+		case "pause": Host.ApplicationPause(bool.Parse(a[1])); break;
 		case "alert": EtceteraAndroidManager.AnswerAlert(a[1]); break;
-		case "look": if (a.Length > 1) LookAt(a[1]); else Look(); break;
+		case "look": if (a.Length > 1) LookAt(string.Join(" ", a, 1, a.Length - 1)); else Look(); break;
 		case "prefs": m_out.WriteLine(a[1] + " = " + Pref(a[1])); break;
 		case "quit": return false;
 		default: m_out.WriteLine("unknown command: " + a[0]); break;
@@ -159,6 +160,7 @@ public class Commands
 		m_out.WriteLine(go.name + (go.activeInHierarchy ? " active" : " inactive") + " position " + t.position + " scale " + t.localScale);
 		foreach (Component c in go.GetComponents<Component>())
 			m_out.WriteLine("  " + c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : "")
-				+ (c is Rigidbody ? " velocity " + ((Rigidbody)c).velocity : ""));
+				+ (c is Rigidbody ? " velocity " + ((Rigidbody)c).velocity : "")
+				+ (c is AudioSource ? (((AudioSource)c).isPlaying ? " playing" : " stopped") + " volume " + ((AudioSource)c).volume : ""));
 	}
 }

@@ -32,21 +32,6 @@ public class BonusTests
 	static bool Active(Play p, int bonus) { return p.Get<BonusControl>("GameplayManager").GetBonusActive(bonus); }
 	static int LifeDots(Play p) { return p.Look().Split('\n').Count(l => l.Contains("LifeDot")); }
 
-	// The ball hits the level's blocks in turn until the game spawns a pickup.
-	static GameObject FirstPickup(Play p, out string block)
-	{
-		for (int b = 1; b <= 15; b++)
-			for (int k = 0; k < 2; k++)
-			{
-				block = "Block" + b;
-				p.Do("hit Ball " + block);
-				if (Pickups().Count > 0)
-					return Pickups()[0];
-			}
-		block = null;
-		return null;
-	}
-
 	// A level designer's tough block that the ball hits again and again (each hit may spawn a pickup); the pickups seen, until stop says so.
 	static List<GameObject> Hammer(Play p, string block, int hits, System.Func<GameObject, bool> stop)
 	{
@@ -54,13 +39,14 @@ public class BonusTests
 		List<GameObject> seen = new List<GameObject>();
 		for (int i = 0; i < hits; i++)
 		{
-			p.Do("hit Ball " + block, "wait 0.05");
+			p.Do("hit Ball " + block);
 			foreach (GameObject go in Pickups().Where(g => !seen.Contains(g)).ToList())
 			{
 				seen.Add(go);
 				if (stop(go))
 					return seen;
 			}
+			p.Do("wait 0.05");
 		}
 		return seen;
 	}
@@ -69,20 +55,19 @@ public class BonusTests
 	public void HitBlockSpawnsAPickupThatDriftsToThePadAndIsCaught()
 	{
 		Play p = Level(5);
-		string block;
-		GameObject pickup = FirstPickup(p, out block);
-		Assert.NotNull(pickup);
-		Vector3 at = pickup.transform.position, blockAt = Host.FindAny(block).transform.position;
+		GameObject pickup = Hammer(p, "Block7", 200, g => true).Single();
+		int type = Type(pickup);
+		Vector3 at = pickup.transform.position, blockAt = Host.FindAny("Block7").transform.position;
 		Assert.Equal(blockAt.x, at.x, 0.001);
 		Assert.Equal(1.11, at.y, 0.001);
-		Assert.Equal(blockAt.z, at.z, 0.5);
+		Assert.Equal(blockAt.z, at.z, 0.001);
 		p.Do("wait 0.5");
 		Assert.Equal(at.z - 25 * 0.13, pickup.transform.position.z, 0.01);
 		p.Do("enter " + pickup.name + " pad_");
 		Assert.True(Shown(p, "BonusCatchedFX"));
 		p.Do("wait 0.05");
 		Assert.True(pickup == null);
-		Assert.True(Active(p, Type(pickup)));
+		Assert.True(Active(p, type));
 	}
 
 	// Level 5 offers wide pad 20, small pad 15, multi-ball 3 15, sticky pad 15, exploding ball 15, seal gap 15 per mille a hit.
@@ -104,16 +89,15 @@ public class BonusTests
 	public void PickupIsPulledTowardThePadAndRemovedOutOfRange()
 	{
 		Play p = Level(7);
-		string block;
-		GameObject pickup = FirstPickup(p, out block);
-		Assert.NotNull(pickup);
+		GameObject pickup = Hammer(p, "Block8", 200, g => true).Single();
+		int type = Type(pickup);
 		p.Do("move " + pickup.name + " -6 1.11 0", "wait 0.1");
 		Assert.True(Velocity(pickup.name).x > 0);
 		p.Do("wait 1.3");
 		Assert.True(pickup != null && pickup.transform.position.z > -10);
 		p.Do("wait 0.3");
 		Assert.True(pickup == null);
-		Assert.False(Active(p, Type(pickup)));
+		Assert.False(Active(p, type));
 	}
 
 	[Theory]
@@ -258,7 +242,7 @@ public class BonusTests
 		Assert.True(Shown(p, "SealGap"));
 		Assert.True(Shown(p, "BonusIcon_sealGap"));
 		p.Do(hit ? "hit Ball SealGap" : "wait 2.5", "wait 0.1");
-		Assert.NotEqual(hit, Shown(p, "SealGap"));
+		Assert.Equal(!hit, Shown(p, "SealGap"));
 		p.Do("wait 0.5");
 		Assert.False(Shown(p, "SealGap"));
 		Assert.False(Shown(p, "BonusIcon_sealGap"));
@@ -280,7 +264,7 @@ public class BonusTests
 		Assert.Equal(Vector3.zero, Velocity());
 		p.Do(tap ? "touch Began 740 360 2" : "wait 30", "wait 0.1");
 		Assert.True(Velocity().z > 10);
-		Assert.NotEqual(tap, !Shown(p, "BonusIcon_stickyPad"));
+		Assert.Equal(tap, Shown(p, "BonusIcon_stickyPad"));
 	}
 
 	[Fact]
@@ -355,12 +339,13 @@ public class BonusTests
 	public void BonusWithoutItsOwnPickupFallsAsTheUnknownPickup()
 	{
 		Play p = Level(12);
-		GameObject drawn = Hammer(p, "Block8", 400, g => Type(g) == 8 || Type(g) == 18).LastOrDefault();
-		Assert.NotNull(drawn);
-		Assert.Contains(Type(drawn), new[] { 8, 18 });
+		GameObject drawn = Hammer(p, "Block8", 400, g => Type(g) == 8 || Type(g) == 18).Last();
+		int type = Type(drawn);
+		Assert.Contains(type, new[] { 8, 18 });
 		Assert.Equal("Bonus_unknown(Clone)", drawn.name);
-		p.Do("enter " + drawn.name + " pad_", "wait 0.1");
-		Assert.True(Active(p, Type(drawn)));
-		Assert.Equal(Type(drawn) == 8, Shown(p, "FrogCamera"));
+		Host.Enter(drawn, Host.FindAny("pad_"));
+		p.Do("wait 0.1");
+		Assert.True(Active(p, type));
+		Assert.Equal(type == 8, Shown(p, "FrogCamera"));
 	}
 }

@@ -122,8 +122,8 @@ public class MechanismTests
 
 	// A conditional move runs only while it ends inside the bounds, read in its own space (the rail lies at z 5).
 	[Theory]
-	[InlineData(Space.World, 7)]
-	[InlineData(Space.Self, 11)]
+	[InlineData(Space.World, 5)]
+	[InlineData(Space.Self, 7)]
 	public void ConditionalMoveStaysInsideItsBounds(Space space, float endZ)
 	{
 		Play p = Level();
@@ -131,7 +131,7 @@ public class MechanismTests
 		SAC.Action move = Act(A.MoveObjectBy, slider, z: 2, once: false, time: 0.1f, space: space);
 		move.m_conditionalMovement = true;
 		move.m_positionConditionMinVector3 = new Vector3(-1, -1, -1);
-		move.m_positionConditionMaxVector3 = new Vector3(1, 1, 8);
+		move.m_positionConditionMaxVector3 = new Vector3(1, 1, 3);
 		string enter = OnEnter(move);
 		Launch(p).Do(enter, "wait 0.3", enter, "wait 0.3", enter, "wait 0.3");
 		Assert.Equal(endZ, Pos("Slider").z, 3);
