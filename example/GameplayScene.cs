@@ -265,7 +265,7 @@ public static class GameplayScene
 			for (int c = 0; c < 5; c++)
 				Block(row, "Block" + ++id, "destroyableBlock", (c - 2) * 4, 6 + r * 3, nr >= 4 && r == 2 && c == 2 ? BlockControl.blockTypesEnum.BLOCK_TYPE_DESTROYABLE_EXPLODING : BlockControl.blockTypesEnum.BLOCK_TYPE_DESTROYABLE, 1 + r % 2, id);
 		}
-		LevelMechanisms.Add(root, nr);
+		LevelMechanisms.Add(root);
 		return root;
 	}
 

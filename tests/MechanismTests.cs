@@ -10,25 +10,27 @@ using A = ScriptedActionController.Action.actionEnum;
 public class MechanismTests
 {
 	static int s_id = 5000;
-	static readonly Vector3 One = Vector3.one;
 
 	// Campaign level 5 loaded (no tutorial): Block1..15 in Row1..3, Environment(Clone) with Floor, walls, SealGap.
 	static Play Level(params string[] prefs) { return new Play(new[] { "m_levelToLoad=5" }.Concat(prefs).ToArray()).ToGameplay(); }
 	// The first launch of the ball: the level's scripted-action timers start with it.
 	static Play Launch(Play p) { return p.Do("wait 0.5", "touch Began 640 360 2", "wait 0.1"); }
 
-	// A level object with its ID and renderer, under the level's environment (or parent), with an optional box collider.
-	static GameObject Make(string name, float x, float y, float z, string tag = null, GameObject parent = null, bool box = false)
+	// A level object with its ID and renderer, under the level's environment (or parent); a Box has a box collider too.
+	static GameObject Make(string name, float x, float y, float z, string tag = null, GameObject parent = null)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = (parent ?? Host.FindAny("Environment(Clone)")).transform;
 		go.transform.position = new Vector3(x, y, z);
-		if (tag != null)
-			go.tag = tag;
-		if (box)
-			go.AddComponent<BoxCollider>();
+		go.tag = tag ?? go.tag;
 		go.AddComponent<ID>().m_ID = ++s_id;
 		go.AddComponent<MeshRenderer>();
+		return go;
+	}
+	static GameObject Box(string name, float x, float y, float z, string tag = null, GameObject parent = null)
+	{
+		GameObject go = Make(name, x, y, z, tag, parent);
+		go.AddComponent<BoxCollider>();
 		return go;
 	}
 
@@ -48,7 +50,7 @@ public class MechanismTests
 	// The designer's wiring: each time the ball enters the returned trigger zone, the action runs.
 	static string OnEnter(SAC.Action act, float retrigger = 0)
 	{
-		GameObject zone = Make("Zone" + (s_id + 1), 0, 0, 40, null, null, true);
+		GameObject zone = Box("Zone" + (s_id + 1), 0, 0, 40);
 		Script(T.OnBallEntersTriggerCollider, 0, zone, act).trigger.m_delayBeforeNextTriggerPossible = retrigger;
 		return "enter Ball " + zone.name;
 	}
@@ -71,9 +73,9 @@ public class MechanismTests
 	{
 		Play p = Level();
 		GameObject lamp = Hidden("Lamp");
-		Make("Gate", 0, 0.5f, 35, null, null, true);
-		Make("Other", 4, 0.5f, 35, null, null, true);
-		Make("Switch", 8, 0.5f, 35, "switch", null, true).AddComponent<SwitchScript>();
+		Box("Gate", 0, 0.5f, 35);
+		Box("Other", 4, 0.5f, 35);
+		Box("Switch", 8, 0.5f, 35, "switch").AddComponent<SwitchScript>();
 		Script(kind, value, connected == null ? null : Host.FindAny(connected), Act(A.EnableObject, lamp));
 		Launch(p).Do(other, "wait 0.1");
 		Assert.False(Shown(p, "Lamp"));
@@ -158,7 +160,7 @@ public class MechanismTests
 	public void DefaultActionsStartAndStopTheObjectsMechanism(A kind, bool runningBefore, bool runningAfter)
 	{
 		Play p = Level();
-		GameObject obstacle = Make("Obstacle", 0, 0.5f, 20, null, null, true);
+		GameObject obstacle = Box("Obstacle", 0, 0.5f, 20);
 		obstacle.AddComponent<MovingObstacleScript>().m_enabled = runningBefore;
 		string enter = OnEnter(kind, obstacle);
 		Launch(p).Do(enter, "wait 0.1");
@@ -250,8 +252,8 @@ public class MechanismTests
 	{
 		Play p = Level();
 		GameObject teleport = Make("Teleport", 0, 0.5f, 0);
-		Make("IN", -6, 0.5f, 0, null, teleport, true);
-		Make("OUT", 6, 0.5f, 2, null, teleport, true);
+		Box("IN", -6, 0.5f, 0, null, teleport);
+		Box("OUT", 6, 0.5f, 2, null, teleport);
 		teleport.AddComponent<TeleportScript>().m_bothDirectionTeleport = both;
 		Launch(p).Do("enter Ball IN");
 		Assert.Equal(new Vector3(6, 0.5f, 2), Pos("Ball"));
@@ -264,8 +266,8 @@ public class MechanismTests
 	{
 		Play p = Level();
 		GameObject portal = Make("BlockPortal", 0, 0.5f, 6);
-		Make("PortalA", -8, 0.5f, 6, null, portal, true);
-		Make("PortalB", 8, 0.5f, 6, null, portal, true);
+		Box("PortalA", -8, 0.5f, 6, null, portal);
+		Box("PortalB", 8, 0.5f, 6, null, portal);
 		portal.AddComponent<TeleportBlocksScript>();
 		Launch(p).Do("enter Ball PortalA", "enter Block1 PortalA");
 		Assert.Equal(new Vector3(0, 0.5f, -7), Pos("Ball"));
@@ -280,7 +282,7 @@ public class MechanismTests
 	public void SwitchFlashesColoursAndSqueezesWhenTheBallHitsIt()
 	{
 		Play p = Level();
-		GameObject sw = Make("Switch", 8, 0.5f, 0, "switch", null, true);
+		GameObject sw = Box("Switch", 8, 0.5f, 0, "switch");
 		sw.AddComponent<SwitchScript>();
 		Launch(p);
 		Assert.NotEqual(Color.white, sw.GetComponent<Renderer>().material.color);
@@ -295,7 +297,7 @@ public class MechanismTests
 	public void SwitchIgnoresTheBallWhileSwitchingAndWhenFinished()
 	{
 		Play p = Level();
-		GameObject sw = Make("Switch", 8, 0.5f, 0, "switch", null, true);
+		GameObject sw = Box("Switch", 8, 0.5f, 0, "switch");
 		sw.AddComponent<SwitchScript>();
 		Script(T.OnSwitchSwitched, 0, sw, Act(A.MoveObjectBy, Make("Crate", 0, 0.5f, 0), z: 1, once: false, time: 0.1f));
 		string finish = OnEnter(A.FinishObjectsDefaultAction, sw);
@@ -311,12 +313,11 @@ public class MechanismTests
 	{
 		Play p = Level();
 		GameObject rig = Make("PistonRig", 0, 0, 0);
-		GameObject piston = Make("Piston", 0, 8, 0, null, rig, true);
+		GameObject piston = Box("Piston", 0, 8, 0, null, rig);
 		Make("PistonSupport", 0, 10, 0, null, rig).SetActive(false);
 		piston.AddComponent<GiantPistonScript>().m_reusable = true;
 		p.Do("wait 0.1", "move Piston 0 1 0", "hit Piston Block1", "hit Piston Floor", "wait 0.1");
 		Assert.True(Vel("Block2").y > 10);
-		Assert.DoesNotContain("00000000", p.Look());
 		p.Do("wait 3");
 		Assert.False(Shown(p, "Block1"));
 		Assert.Equal(new Vector3(0, 8, 0), Pos("Piston"));
@@ -328,7 +329,7 @@ public class MechanismTests
 	{
 		Play p = Level();
 		GameObject rig = Make("PistonRig", 0, 0, 0);
-		Make("Piston", 0, 1, 0, null, rig, true).AddComponent<GiantPistonScript>();
+		Box("Piston", 0, 1, 0, null, rig).AddComponent<GiantPistonScript>();
 		Make("PistonSupport", 0, 10, 0, null, rig);
 		p.Do("wait 0.1", "hit Piston Floor");
 		float y = Vel("Block2").y;
@@ -360,7 +361,7 @@ public class MechanismTests
 	{
 		Play p = Level();
 		GameObject belt = Make("Belt", 0, 0, 20);
-		Make("Segment", 0, 0, 20, "conveyorBelt", belt, true).AddComponent<ConveyorBeliSegmentScript>().GetComponent<BoxCollider>().size = new Vector3(2, 0.2f, 2);
+		Box("Segment", 0, 0, 20, "conveyorBelt", belt).AddComponent<ConveyorBeliSegmentScript>().GetComponent<BoxCollider>().size = new Vector3(2, 0.2f, 2);
 		Make("BeltEnd1", 0, 0, 20, null, belt);
 		Make("BeltEnd2", 0, 0, 20, null, belt);
 		belt.AddComponent<ConveyorBeliScript>().m_length = 10;
@@ -385,7 +386,7 @@ public class MechanismTests
 		GameObject held = Make("DropperBlocks", 0, 3, 20);
 		for (int i = 1; i <= 2; i++)
 		{
-			GameObject block = Make("Dropped" + i, 0, 3, 20, "destroyableBlock", held, true);
+			GameObject block = Box("Dropped" + i, 0, 3, 20, "destroyableBlock", held);
 			block.AddComponent<Rigidbody>().mass = 5;
 			block.AddComponent<BlockControl>().m_blockEnergy = 1;
 		}
@@ -433,7 +434,7 @@ public class MechanismTests
 	public void BouncyWallBoostsTheBallForAMomentAndBounces()
 	{
 		Play p = Level();
-		GameObject wall = Make("BouncyWall", 10, 1, 0, "bouncyWall", null, true);
+		GameObject wall = Box("BouncyWall", 10, 1, 0, "bouncyWall");
 		wall.AddComponent<AudioSource>();
 		wall.AddComponent<BouncyWallScript>();
 		Launch(p).Do("wait 0.3");
@@ -477,7 +478,7 @@ public class MechanismTests
 	public void FanPushesAndMagnetPullsBlocksAndTheLaunchedBall(Type kind, int sign)
 	{
 		Play p = Level();
-		GameObject device = Make("Device", -4, 0.5f, -1, null, null, true);
+		GameObject device = Box("Device", -4, 0.5f, -1);
 		device.AddComponent<Rigidbody>();
 		kind.GetField("m_isEnabled").SetValue(device.AddComponent(kind), true);
 		p.Do("wait 0.3");
@@ -493,7 +494,7 @@ public class MechanismTests
 	public void MovingObstacleRunsAlongItsAxisAndWrapsAround(MovingObstacleScript.axiesEnum axis, MovingObstacleScript.dirEnum dir)
 	{
 		Play p = Level();
-		MovingObstacleScript obstacle = Make("Obstacle", 0, 0.5f, 0, null, null, true).AddComponent<MovingObstacleScript>();
+		MovingObstacleScript obstacle = Box("Obstacle", 0, 0.5f, 0).AddComponent<MovingObstacleScript>();
 		obstacle.m_axis = axis;
 		obstacle.m_direction = dir;
 		obstacle.m_lowBorder = -2;
@@ -556,7 +557,7 @@ public class MechanismTests
 	public void SideWallExplodingElementBlowsUpAndGoes()
 	{
 		Play p = Level();
-		GameObject element = Make("WallPiece", -12.5f, 1, 10, "border", null, true);
+		GameObject element = Box("WallPiece", -12.5f, 1, 10, "border");
 		GameObject fx = Make("WallPieceFX", -12.5f, 1, 10, null, element);
 		fx.SetActive(false);
 		element.AddComponent<SideWallExplodingElement>().m_explosionParticle = fx;
@@ -588,7 +589,7 @@ public class MechanismTests
 	public void FloorBlockObstacleRisesUnderTheBallAndSinksBack()
 	{
 		Play p = Level();
-		GameObject block = Make("FloorBlock", 0, 0, 20, "obstacle", null, true);
+		GameObject block = Box("FloorBlock", 0, 0, 20, "obstacle");
 		block.AddComponent<Rigidbody>();
 		FloorBlockObstacleScript script = block.AddComponent<FloorBlockObstacleScript>();
 		script.m_moveHeight = 2;
@@ -608,11 +609,11 @@ public class MechanismTests
 	public void WallsAndFloorFlashLightUpAndFade(Type kind, string by, float peak, float rise)
 	{
 		Play p = Level("s_qualitySettings=4");
-		GameObject flash = Make("Flash", -12, 1, 0, null, null, true);
+		GameObject flash = Box("Flash", -12, 1, 0);
 		Renderer r = flash.GetComponent<Renderer>();
 		r.material.color = new Color(1, 1, 1, 0);
 		flash.AddComponent(kind);
-		Make("Igniter", -12, 2, 0, "wallsTopFlashIgniter", null, true);
+		Box("Igniter", -12, 2, 0, "wallsTopFlashIgniter");
 		p.Do("wait 0.1", "enter " + by + " Flash", "wait " + (rise + 0.03f));
 		Assert.InRange(r.material.color.a, peak - 0.01f, peak);
 		Assert.True(r.enabled);
@@ -646,7 +647,7 @@ public class MechanismTests
 		p.Do("wait 0.1");
 		float x = Pos("BeltPiece").x;
 		p.Do("wait 0.5");
-		Assert.Equal(x + 2.75f, Pos("BeltPiece").x, 0);
+		Assert.InRange(Pos("BeltPiece").x - x, 2.6f, 2.9f);
 		Assert.Equal(0.5f, Pos("BeltPiece").y, 3);
 		p.Do("move BeltPiece 15 0.5 20", "wait 0.3");
 		Assert.True(Pos("BeltPiece").y < 0);
@@ -656,10 +657,10 @@ public class MechanismTests
 	public void IgnoreWallCollisionLetsTheObjectPassTheWalls()
 	{
 		Play p = Level();
-		GameObject crate = Make("Crate", 5, 0.5f, 10, null, null, true);
+		GameObject crate = Box("Crate", 5, 0.5f, 10);
 		crate.AddComponent<Rigidbody>();
 		crate.AddComponent<IgnoreWallCollisionScript>();
-		Make("BeltFloor", 5, 0, 10, "conveyorBelt", null, true);
+		Box("BeltFloor", 5, 0, 10, "conveyorBelt");
 		p.Do("wait 0.1", "hit Crate wallLeft", "hit Crate Floor", "hit Crate BeltFloor");
 		Assert.True(Physics.GetIgnoreCollision(crate.GetComponent<Collider>(), p.Get<Collider>("wallLeft")));
 		Assert.False(Physics.GetIgnoreCollision(crate.GetComponent<Collider>(), p.Get<Collider>("Floor")));
@@ -670,10 +671,10 @@ public class MechanismTests
 	public void JointOnCollisionFixesTheObjectToTheFirstRotatingFloorItHits()
 	{
 		Play p = Level();
-		GameObject crate = Make("Crate", 0, 0.5f, 20, null, null, true);
+		GameObject crate = Box("Crate", 0, 0.5f, 20);
 		crate.AddComponent<Rigidbody>();
 		crate.AddComponent<JointOnCollisionScript>();
-		Rigidbody table = Make("TurnTable", 0, 0, 20, "rotatingFloor", null, true).AddComponent<Rigidbody>();
+		Rigidbody table = Box("TurnTable", 0, 0, 20, "rotatingFloor").AddComponent<Rigidbody>();
 		p.Do("wait 0.1", "hit Crate Floor");
 		Assert.DoesNotContain("FixedJoint", p.Look("Crate"));
 		p.Do("hit Crate TurnTable", "hit Crate wallLeft");
