@@ -195,31 +195,23 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void LosingTheLastBallCostsALifeAndPutsTheBallBackOnThePad()
+	public void LosingTheLastBallCostsALifePutsTheBallBackOnThePadAndResetsMultiplierAndBonuses()
 	{
-		Play play = Level(3).Do("touch Began 640 300", "touch Moved 740 300", "touch Ended 740 300", "touch Began 740 300 2", "wait 0.1");
+		Play play = ToX2(Level(3).Do("touch Began 640 300", "touch Moved 740 300", "touch Ended 740 300", "touch Began 740 300 2", "wait 0.1")).Do("wait 0.1");
+		GameObject pickup = Host.SceneObjects.First(o => o.name.StartsWith("Bonus_") && o.activeInHierarchy);
+		string icon = pickup.name.Replace("Bonus_", "BonusIcon_").Replace("(Clone)", "");
+		play.Do("enter pad_ " + pickup.name, "wait 0.2");
+		Assert.Contains(" active", play.Look(icon));
 		play.Do("move Ball 3 0.5 -16", "wait 0.1");
-		Assert.Equal(3, Lives(play.Look()));
+		string look = play.Look();
+		Assert.Equal(3, Lives(look));
+		Assert.Equal("x1", Line(look, "MultiplierLabel"));
+		Assert.Contains(" inactive", play.Look(icon));
 		Assert.Equal(Vector3.zero, Velocity(play, "Ball"));
 		Assert.Equal(new Vector3(1.5625f, 0.5f, -7f), Position(play, "Ball"));
+		Assert.Equal(Vector3.one, play.Get<Transform>("Ball").localScale);
 		play.Do("touch Began 740 300 2", "wait 0.1");
 		Launched(play, 16);
-	}
-
-	[Fact]
-	public void LifeLostResetsMultiplierAndBonuses()
-	{
-		Play play = ToX2(Level(3).Do("touch Began 640 300 2"));
-		play.Do("wait 0.1");
-		GameObject pickup = Host.SceneObjects.First(o => o.name.StartsWith("Bonus_") && o.activeInHierarchy);
-		play.Do("enter pad_ " + pickup.name, "wait 0.2");
-		Assert.Contains(" active", play.Look(pickup.name.Replace("Bonus_", "BonusIcon_").Replace("(Clone)", "")));
-		play.Do("move Ball 0 0.5 -16", "wait 0.3");
-		string look = play.Look();
-		Assert.Equal("x1", Line(look, "MultiplierLabel"));
-		Assert.Equal(3, Lives(look));
-		Assert.Contains(" inactive", play.Look(pickup.name.Replace("Bonus_", "BonusIcon_").Replace("(Clone)", "")));
-		Assert.Equal(Vector3.one, play.Get<Transform>("Ball").localScale);
 	}
 
 	[Theory]

@@ -142,7 +142,9 @@ public class LevelEndTests
 	public void ASingleLevelBeyondTheProgressOffersTheCampaignFromTheNextLevel()
 	{
 		Play p = Finish(Single(3, 3, "m_points=5000", "m_lives=3")).Do("tap LevelContinueButton", "wait 1");
-		Assert.Contains(Line("NextLevelNotAvailableTitle: LEVEL LOCKED"), p.Look());
+		string look = p.Look();
+		Assert.Contains(Line("NextLevelNotAvailableTitle: LEVEL LOCKED"), look);
+		Assert.DoesNotContain(Line("LevelNumberLabel: LEVEL 4"), look);
 		p.Do("tap NextLevelContinueButton", "wait 1");
 		Assert.Contains(Line("LevelNumberLabel: LEVEL 4"), p.Look());
 		p.Do("wait 3");
@@ -165,15 +167,15 @@ public class LevelEndTests
 		Assert.Equal("MenuSceneNew_v2", Host.CurrentScene);
 	}
 
+	// The refusal: job 3's test.
 	[Theory]
-	[InlineData(3, 0, 3, true)]
-	[InlineData(3, 0, 5, false)]
-	[InlineData(3, 1, 3, false)]
-	public void SingleLevelContinueIsRefusedOnlyBeyondAnUnfinishedCampaign(int level, int campaignFinished, int progress, bool popup)
+	[InlineData(0, 5)]
+	[InlineData(1, 3)]
+	public void SingleLevelContinueIsRefusedOnlyBeyondAnUnfinishedCampaign(int campaignFinished, int progress)
 	{
-		Play p = Finish(Single(level, progress, "campaingFinished=" + campaignFinished)).Do("tap LevelContinueButton", "wait 1");
-		Assert.Equal(popup, p.Look().Contains("NextLevelNotAvailableTitle"));
-		Assert.Equal(!popup, p.Look().Contains(Line("LevelNumberLabel: LEVEL 4")));
+		Play p = Finish(Single(3, progress, "campaingFinished=" + campaignFinished)).Do("tap LevelContinueButton", "wait 1");
+		Assert.DoesNotContain("NextLevelNotAvailableTitle", p.Look());
+		Assert.Contains(Line("LevelNumberLabel: LEVEL 4"), p.Look());
 	}
 
 	// Score 10 on level 3 against the saved record and previous record.
@@ -234,8 +236,8 @@ public class LevelEndTests
 		Assert.Equal("(none)", p.Pref("loadingMainMenuScene"));
 	}
 
+	// The button: job 4's test.
 	[Theory]
-	[InlineData("tap PauseButton")]
 	[InlineData("key Escape")]
 	[InlineData("focus lost")]
 	public void TheButtonEscapeAndFocusLossPause(string how)

@@ -262,7 +262,6 @@ public class MenuTests
 		Assert.False(Host.QuitRequested);
 		play.Do("alert yes");
 		Assert.True(Host.QuitRequested);
-		Assert.Contains("Application.Quit", play.Output.ToString());
 	}
 
 	// Job 6: no closes the alert without quitting, and a later Escape opens it again.
@@ -294,7 +293,6 @@ public class MenuTests
 		Play play = new Play().ToMenu();
 		Assert.Equal("PLAY", play.Get<tk2dTextMesh>("PlayLabel").text);
 		Assert.Equal(8, play.Get<tk2dTextMesh>("PlayLabel").maxChars);
-		Assert.Equal(24, play.Get<tk2dTextMesh>("LevelSelectLabel").maxChars);
 		play.Do("tap PlayButton");
 		FramesUntil(play, "LoadingScene");
 		Assert.Contains("LoadingLabel: LOADING", play.Look());

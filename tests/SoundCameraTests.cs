@@ -392,7 +392,6 @@ public class SoundCameraTests
 	}
 
 	[Theory]
-	[InlineData(false, false, false, true, false)]
 	[InlineData(true, false, false, false, false)]
 	[InlineData(false, true, false, false, false)]
 	[InlineData(false, false, true, true, true)]

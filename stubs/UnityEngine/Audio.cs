@@ -12,8 +12,8 @@ public class AudioSource : Behaviour {
 	public AudioClip clip;
 	public bool loop;
 	public float volume { get { return m_volume; } set { m_volume = Mathf.Clamp01(value); } }
-	public float pitch { get { return m_pitch; } set { Settle(); m_pitch = value; } }
-	public float time { get { Settle(); return m_time; } set { Settle(); m_time = value; } }
+	public float pitch { set { Settle(); m_pitch = value; } }
+	public float time { get { Settle(); return m_time; } }
 	public bool isPlaying { get { Settle(); return m_playing; } }
 	void Settle() {
 		float now = Time.realtimeSinceStartup;

@@ -14,20 +14,15 @@ public struct Color {
 	public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f); } }
 	public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
 	public static Color grey { get { return gray; } }
-	public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
 	public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
 	public static bool operator !=(Color x, Color y) { return !(x == y); }
 	public override bool Equals(object o) { return o is Color c && this == c; }
 	public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
-	public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 }
 
 public struct Color32 {
 	public byte r, g, b, a;
 	public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-	static byte B(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
-	public static implicit operator Color32(Color c) { return new Color32(B(c.r), B(c.g), B(c.b), B(c.a)); }
 	public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-	public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
 }
 }

@@ -11,13 +11,11 @@ public class Component : Object {
 	public GameObject gameObject { get { return m_go; } }
 	public Transform transform { get { return m_go.transform; } }
 	public override string name { get { return m_go.name; } set { m_go.name = value; } }
-	public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
+	public string tag { get { return m_go.tag; } }
 	public bool CompareTag(string t) { return m_go.tag == t; }
 
 	public T GetComponent<T>() { return m_go.GetComponent<T>(); }
-	public T[] GetComponents<T>() { return m_go.GetComponents<T>(); }
 	public T GetComponentInChildren<T>(bool includeInactive = false) { return m_go.GetComponentInChildren<T>(includeInactive); }
-	public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_go.GetComponentsInChildren<T>(includeInactive); }
 }
 
 public class Behaviour : Component {
@@ -60,7 +58,6 @@ public sealed class WaitForSeconds : YieldInstruction {
 
 public class AsyncOperation : YieldInstruction {
 	internal bool m_done;
-	public bool isDone { get { return m_done; } }
 }
 
 public sealed class Coroutine : YieldInstruction {

@@ -5,10 +5,9 @@ namespace UnityEngine {
 
 public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-public enum KeyCode { None, Escape, Space, Return, Backspace, Tab, Menu }
+public enum KeyCode { Escape }
 
 public struct Touch {
-	public int fingerId;
 	public Vector2 position;
 	public Vector2 deltaPosition;
 	public float deltaTime;

@@ -8,23 +8,12 @@ public struct Vector2 {
 	public Vector2(float x, float y) { this.x = x; this.y = y; }
 	public static Vector2 zero { get { return new Vector2(0, 0); } }
 	public float magnitude { get { return Mathf.Sqrt(x * x + y * y); } }
-	public float sqrMagnitude { get { return x * x + y * y; } }
 	public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 	public void Normalize() { this = normalized; }
 	public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-	public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 	public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-	public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
-	public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-	public static Vector2 operator *(float d, Vector2 a) { return a * d; }
 	public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-	public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
-	public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 	public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-	public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-	public override bool Equals(object o) { return o is Vector2 v && x == v.x && y == v.y; }
-	public override int GetHashCode() { return HashCode.Combine(x, y); }
-	public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
 }
 
 public struct Vector3 {
@@ -45,8 +34,6 @@ public struct Vector3 {
 	public float magnitude { get { return Mathf.Sqrt(x * x + y * y + z * z); } }
 	public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 	public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-	public void Normalize() { this = normalized; }
-	public void Set(float nx, float ny, float nz) { x = nx; y = ny; z = nz; }
 	public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 	public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 	public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
@@ -91,12 +78,9 @@ public struct Quaternion {
 			else { ey = Mathf.Atan2(-m20, m00); ez = 0f; }
 			return new Vector3(Deg(ex), Deg(ey), Deg(ez));
 		}
-		set { this = Euler(value); }
 	}
 	static float Deg(float r) { float d = Mathf.Repeat(r * Mathf.Rad2Deg, 360f); return d >= 359.9999f ? 0f : d; }
 	public static Quaternion Inverse(Quaternion q) { float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w; return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n); }
-	public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-	public static float Angle(Quaternion a, Quaternion b) { float d = Mathf.Min(Mathf.Abs(Dot(a, b)), 1f); return d > 0.999999f ? 0f : Mathf.Acos(d) * 2f * Mathf.Rad2Deg; }
 	public static Quaternion operator *(Quaternion a, Quaternion b) {
 		return new Quaternion(a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
 			a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x, a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
@@ -105,11 +89,6 @@ public struct Quaternion {
 		Vector3 u = new Vector3(q.x, q.y, q.z), t = 2f * Vector3.Cross(u, v);
 		return v + q.w * t + Vector3.Cross(u, t);
 	}
-	public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-	public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-	public override bool Equals(object o) { return o is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w; }
-	public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
-	public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 }
 
 public static class Mathf {
@@ -124,17 +103,13 @@ public static class Mathf {
 	public static float Abs(float f) { return Math.Abs(f); }
 	public static int Abs(int i) { return Math.Abs(i); }
 	public static float Min(float a, float b) { return a < b ? a : b; }
-	public static int Min(int a, int b) { return a < b ? a : b; }
 	public static float Max(float a, float b) { return a > b ? a : b; }
-	public static int Max(int a, int b) { return a > b ? a : b; }
 	public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-	public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 	public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 	public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	public static float Repeat(float t, float len) { return Clamp(t - Floor(t / len) * len, 0f, len); }
 	public static float Floor(float f) { return (float)Math.Floor(f); }
 	public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-	public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 }
 
 public static class Random {
@@ -148,13 +123,12 @@ public static class Random {
 public struct Rect {
 	public float x, y, width, height;
 	public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-	public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 }
 
 public struct Bounds {
 	public Vector3 center, size;
 	public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-	public Vector3 extents { get { return size * 0.5f; } set { size = value * 2f; } }
+	public Vector3 extents { get { return size * 0.5f; } }
 	public Vector3 min { get { return center - extents; } }
 	public Vector3 max { get { return center + extents; } }
 	public bool Contains(Vector3 p) { Vector3 a = min, b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
@@ -172,13 +146,12 @@ public struct Bounds {
 		}
 		dist = t0; return true;
 	}
-	public override string ToString() { return string.Format("Center: {0}, Extents: {1}", center, extents); }
 }
 
 public struct Ray {
 	Vector3 m_dir;
 	public Vector3 origin;
-	public Vector3 direction { get { return m_dir; } set { m_dir = value.normalized; } }
+	public Vector3 direction { get { return m_dir; } }
 	public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; m_dir = direction.normalized; }
 	public Vector3 GetPoint(float d) { return origin + m_dir * d; }
 }

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+public enum ForceMode { Force, Impulse, VelocityChange }
 
 [System.Flags]
 public enum RigidbodyConstraints {
-	None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+	None = 0, FreezePositionY = 4,
 	FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
 }
 
@@ -19,7 +19,6 @@ public class Rigidbody : Component {
 	static Vector3 Delta(Vector3 f, float m, ForceMode mode) {
 		switch (mode) {
 			case ForceMode.Force: return f / m * Time.fixedDeltaTime;
-			case ForceMode.Acceleration: return f * Time.fixedDeltaTime;
 			case ForceMode.Impulse: return f / m;
 			default: return f;
 		}
@@ -86,7 +85,6 @@ public class Collision {
 	public Rigidbody rigidbody;
 	public Vector3 relativeVelocity;
 	public ContactPoint[] contacts;
-	public Transform transform { get { return gameObject.transform; } }
 }
 
 public struct RaycastHit {

@@ -15,7 +15,6 @@ public static class PlayerPrefs {
 	public static bool HasKey(string key) { return s_values.ContainsKey(key); }
 	public static void SetInt(string key, int value) { Set(key, value); }
 	public static void SetFloat(string key, float value) { Set(key, value); }
-	public static void SetString(string key, string value) { Set(key, value); }
 	public static void DeleteKey(string key) { s_values.Remove(key); Save(); }
 	public static void DeleteAll() { s_values.Clear(); Save(); }
 	static void Set(string key, object value) { s_values[key] = value; Save(); }

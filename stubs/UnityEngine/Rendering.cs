@@ -27,7 +27,7 @@ public class Texture2D : Object {}
 public class Renderer : Component {
 	Material m_material;
 	public bool enabled = true;
-	public Material sharedMaterial { get { return m_material; } set { m_material = value; } }
+	public Material sharedMaterial { get { return m_material; } }
 	public Material material { get { return Material.Own(ref m_material, this); } set { m_material = value; } }
 }
 
@@ -57,7 +57,7 @@ public class GUIText : Behaviour {
 	Material m_material;
 	public string text = "";
 	public Color color = Color.white;
-	public Material material { get { return Material.Own(ref m_material, this); } set { m_material = value; } }
+	public Material material { get { return Material.Own(ref m_material, this); } }
 }
 
 public class Camera : Behaviour {

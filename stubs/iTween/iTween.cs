@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour {
 	public enum EaseType { easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic, easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint, easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo, easeInCirc, easeOutCirc, easeInOutCirc, linear, spring, bounce, easeInBack, easeOutBack, easeInOutBack, elastic, punch }
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 	enum Kind { Move, MoveBy, Scale, Rotate, RotateBy, Color, Alpha, Punch, Fade }
 
 	// Read by the host: camera fade, 0 = clear, 1 = black (0 while there is no fade object).
