@@ -147,6 +147,8 @@ public class Commands
 
 	private static bool Hidden(Transform t)
 	{
+		if (Mathf.Abs(t.position.x) >= Screen.width || Mathf.Abs(t.position.y) >= Screen.height)
+			return true;
 		for (; t != null; t = t.parent)
 			if (t.localScale.x == 0 || t.localScale.y == 0)
 				return true;
