@@ -375,11 +375,6 @@ public static class GameplayScene
 
 	static GameObject Button(string name, GameObject parent, GameObject target, string method, string text, float x, float y)
 	{
-		GameObject go = MenuScene.At(B.Button(name, parent, target, method), x, y);
-		go.AddComponent<BoxCollider>();
-		B.Art(go);
-		if (text != null)
-			Label(name.Replace("Button", "Label"), go, text, 0, 0);
-		return go;
+		return MenuScene.Button(name, parent, target, method, text, x, y);
 	}
 }

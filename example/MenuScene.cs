@@ -45,7 +45,13 @@ public static class MenuScene
 
 	static GameObject Button(string name, GameObject parent, string click, string text, float x, float y, string down = null, string up = null)
 	{
-		GameObject go = At(global::Build.Button(name, parent, s_menu, click, down, up), x, y);
+		return Button(name, parent, s_menu, click, text, x, y, down, up);
+	}
+
+	// A tappable button with placeholder art, a collider and its label.
+	public static GameObject Button(string name, GameObject parent, GameObject target, string click, string text, float x, float y, string down = null, string up = null)
+	{
+		GameObject go = At(global::Build.Button(name, parent, target, click, down, up), x, y);
 		go.AddComponent<BoxCollider>();
 		global::Build.Art(go);
 		if (text != null)

@@ -29,7 +29,7 @@ public class LTDescr {
 	}
 
 	internal void Apply(float p) {
-		float e = ease == LeanTweenType.easeInQuad ? p * p : ease == LeanTweenType.easeOutQuad ? p * (2f - p) : ease == LeanTweenType.easeInOutQuad ? iTween.Ease(iTween.EaseType.easeInOutQuad, p) : p;
+		float e = iTween.Ease((iTween.EaseType)Enum.Parse(typeof(iTween.EaseType), ease.ToString()), p);
 		Vector3 v = e == 1f ? to : from + (to - from) * e;
 		Transform tr = target.transform;
 		switch (kind) {
