@@ -81,7 +81,8 @@ public class Commands
 		UIButton button = go.GetComponent<UIButton>();
 		if (button == null)
 			throw new ArgumentException(name + " is not a button");
-		if (!go.activeInHierarchy)
+		Collider collider = go.GetComponentInChildren<Collider>();
+		if (!go.activeInHierarchy || collider != null && !collider.enabled)
 		{
 			m_out.WriteLine(name + " is not active");
 			return;

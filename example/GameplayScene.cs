@@ -8,6 +8,9 @@ public static class GameplayScene
 {
 	static Material[] s_blockMaterials;
 
+	// The level whose walls are icy.
+	public const int IcyLevel = 40;
+
 	public static void Build()
 	{
 		RegisterLevelPrefabs();
@@ -241,7 +244,7 @@ public static class GameplayScene
 		}
 	}
 
-	// Floor, borders, seal gap, the out-of-area box behind the pad, and rows of blocks (ids 1..n; from level 3 a concrete obstacle, from level 4 an exploding block).
+	// Floor with its bottom line, walls with their squares and top line (icy on IcyLevel), seal gap, the out-of-area box behind the pad, and rows of blocks (ids 1..n; from level 3 a concrete obstacle, from level 4 an exploding block).
 	static GameObject LevelPrefab(string name, int nr)
 	{
 		if (s_blockMaterials == null)
@@ -250,10 +253,11 @@ public static class GameplayScene
 		GameObject blocks = O("BlockLayout", root, 0, 0, 0, "_LevelBlockLayouts");
 		GameObject env = O("Environment", root, 0, 0, 0, "_LevelEnvironment");
 		O("ScriptedActions", root, 0, 0, 0, "_LevelScriptedActions");
-		Box("Floor", env, new Vector3(0, -0.5f, 3), new Vector3(24, 1, 30), "floor");
-		Box("wallLeft", env, new Vector3(-12.5f, 1, 3), new Vector3(1, 2, 30), "border");
-		Box("wallRight", env, new Vector3(12.5f, 1, 3), new Vector3(1, 2, 30), "border");
-		Box("wallTop", env, new Vector3(0, 1, 18.5f), new Vector3(26, 2, 1), "border");
+		O("floorBottomLine", Box("Floor", env, new Vector3(0, -0.5f, 3), new Vector3(24, 1, 30), "floor"), 0, 0.5f, -15, "floorBottomLine");
+		string wall = nr == IcyLevel ? "wallIcy" : "wall";
+		Wall(wall + "Left", env, new Vector3(-12.5f, 1, 3), new Vector3(1, 2, 30));
+		Wall(wall + "Right", env, new Vector3(12.5f, 1, 3), new Vector3(1, 2, 30));
+		Wall(wall + "Top", env, new Vector3(0, 1, 18.5f), new Vector3(26, 2, 1));
 		Box("outsideOfGameplayAreaBoundingBox", env, new Vector3(0, 0, -16), new Vector3(60, 10, 8), "outsideOfGameplayAreaBoundingBox");
 		Box("SealGap", env, new Vector3(0, 0.5f, -10), new Vector3(24, 1, 0.5f), "SealGapObject");
 		if (nr >= 3)
@@ -267,6 +271,14 @@ public static class GameplayScene
 		}
 		LevelMechanisms.Add(root);
 		return root;
+	}
+
+	// A border with its glowing squares (LevelControl raises them per level) and their top line.
+	static void Wall(string name, GameObject env, Vector3 position, Vector3 size)
+	{
+		GameObject go = Box(name, env, position, size, "border");
+		Art("wallSqueares", go).transform.localScale = new Vector3(1, 0.1f, 1);
+		Art("wallSquearesTopLine", go, 0, 1);
 	}
 
 	static void Block(GameObject parent, string name, string tag, float x, float z, BlockControl.blockTypesEnum type, float energy, int id)

@@ -70,6 +70,21 @@ public class GameplayTests
 		Launched(play, 16);
 	}
 
+	// The walls' squares raised per level (not on level 3, more on a few), the icy walls' to a fixed height; the top lines and the floor's bottom line hidden.
+	[Theory]
+	[InlineData(3, "wallLeft", 0.1f)]
+	[InlineData(5, "wallRight", 2f)]
+	[InlineData(16, "wallTop", 3.1f)]
+	[InlineData(GameplayScene.IcyLevel, "wallIcyLeft", 0.47f)]
+	public void WallSquaresAreRaisedPerLevel(int level, string wall, float height)
+	{
+		Play play = Level(level);
+		Assert.Equal(height, play.Get<Transform>(wall + "/wallSqueares").localScale.y, 3);
+		Assert.False(Host.FindAny(wall + "/wallSquearesTopLine").activeSelf);
+		Assert.False(Host.FindAny("Floor/floorBottomLine").activeSelf);
+		Assert.StartsWith("icyFloor", play.Get<Renderer>("Floor").material.name);
+	}
+
 	[Fact]
 	public void LevelFinishesWhenEveryCountedBlockIsGoneTheLastPushedOutOfTheArea()
 	{

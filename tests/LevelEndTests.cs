@@ -78,7 +78,7 @@ public class LevelEndTests
 			p.Do("hit Ball Block" + b, "hit Ball Block" + b);
 		p.Do("wait 4");
 		string look = p.Look();
-		Assert.Contains(Line("AfterLevelNumber: LEVEL 1/12"), look);
+		Assert.Contains(Line("AfterLevelNumber: LEVEL 1/60"), look);
 		Assert.Contains(Line("LevelScoreValue: 190"), look);
 		Assert.Contains(Line("TotalScoreValue: 190"), look);
 		Assert.Contains(Line("LevelRecord: RECORD: 0"), look);
@@ -122,8 +122,9 @@ public class LevelEndTests
 	[Fact]
 	public void ContinuingAfterTheLastLevelFinishesTheGameAndRestartsFromLevelOne()
 	{
-		Play p = Finish(Level(12, "m_points=5000", "m_lives=2")).Do("tap LevelContinueButton", "wait 1");
+		Play p = Finish(Level(60, "m_points=5000", "m_lives=2")).Do("tap LevelContinueButton", "wait 1");
 		Assert.Contains(Line("GameFinishedTitle: CONGRATULATIONS!"), p.Look());
+		Assert.Equal("1", p.Pref("campaingFinished"));
 		Assert.Equal("1", p.Pref("m_levelToLoad"));
 		Assert.Equal("1", p.Pref("campaingProgress"));
 		Assert.Equal("0", p.Pref("m_points"));
@@ -156,8 +157,7 @@ public class LevelEndTests
 	}
 
 	[Theory]
-	[InlineData(12, 0, "tap GameFinishedMenuButton")]
-	[InlineData(12, 0, "key Escape")]
+	[InlineData(60, 0, "key Escape")]
 	[InlineData(3, 3, "tap NextLevelMenuButton")]
 	[InlineData(3, 3, "key Escape")]
 	public void GameFinishedAndNextLevelPopupsGoToTheMenu(int level, int single, string command)
@@ -165,6 +165,19 @@ public class LevelEndTests
 		Play p = single == 0 ? Level(level) : Single(level, single);
 		p = Finish(p).Do("tap LevelContinueButton", "wait 1", command, "wait 3");
 		Assert.Equal("MenuSceneNew_v2", Host.CurrentScene);
+	}
+
+	// The finished campaign opens the whole level select; a single play of the last level offers no level after it.
+	[Fact]
+	public void AfterTheCampaignsLastLevelTheMenuOpensEveryLevel()
+	{
+		Play p = Finish(Level(60)).Do("tap LevelContinueButton", "wait 1", "tap GameFinishedMenuButton", "wait 9", "tap LevelSelectButton", "wait 2", "tap PageDot6", "wait 1.5");
+		Assert.Contains("inactive", p.Look("LevelButtonB5/lockedCover"));
+		p = Finish(p.Do("tap LevelButtonB5", "wait 4")).Do("tap LevelContinueButton", "wait 1");
+		string look = p.Look();
+		Assert.Contains(Line("SingleLevelScoreLabel: SCORE"), look);
+		Assert.DoesNotContain("CONTINUE", look);
+		Assert.Contains(Line("LevelFinishedLabel: LEVEL FINISHED"), look);
 	}
 
 	// The refusal: job 3's test.
@@ -414,7 +427,7 @@ public class LevelEndTests
 	public void TheDebugButtonFinishesTheLevel()
 	{
 		Play p = Finish(Level(3));
-		Assert.Contains(Line("AfterLevelNumber: LEVEL 3/12"), p.Look());
+		Assert.Contains(Line("AfterLevelNumber: LEVEL 3/60"), p.Look());
 		Assert.Equal("4", p.Pref("m_levelToLoad"));
 	}
 }

@@ -121,15 +121,15 @@ public class MenuTests
 		Assert.Contains("LevelNumberLabel: LEVEL 3", play.Do("wait 0.5").Look());
 	}
 
-	// Job 3: the dots turn the page: the next ten levels (only those that exist), their scores and locks, the current dot white.
+	// Job 3: the dots turn the page: the next ten levels, their scores and locks, the current dot white.
 	[Fact]
 	public void PageDotTurnsToTheSecondPage()
 	{
 		Play play = LevelSelect(new Play("m_levelToLoad=11", "LevelHighScore12=77").ToMenu());
 		Assert.Equal(Color.white, play.Get<tk2dSprite>("PageDot1").color);
 		string look = play.Do("tap PageDot2", "wait 1.5").Look();
-		Assert.Equal("levelNr: 11 levelNr: 12", Lines(look, "levelNr"));
-		Assert.Equal("highScore: HS:000000 highScore: HS:000077", Lines(look, "highScore"));
+		Assert.Equal("levelNr: 11 levelNr: 12 levelNr: 13 levelNr: 14 levelNr: 15 levelNr: 16 levelNr: 17 levelNr: 18 levelNr: 19 levelNr: 20", Lines(look, "levelNr"));
+		Assert.StartsWith("highScore: HS:000000 highScore: HS:000077 highScore: HS:000000", Lines(look, "highScore"));
 		Assert.Contains("inactive", play.Look("LevelButtonA1/lockedCover"));
 		Assert.Contains("lockedCover active", play.Look("LevelButtonA2/lockedCover"));
 		Assert.Equal(Color.gray, play.Get<tk2dSprite>("PageDot1").color);
