@@ -164,6 +164,7 @@ public class Commands
 		foreach (Component c in go.GetComponents<Component>())
 			m_out.WriteLine("  " + c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : "")
 				+ (c is Rigidbody ? " velocity " + ((Rigidbody)c).velocity : "")
+				+ (c is Renderer && ((Renderer)c).sharedMaterial != null ? " material " + ((Renderer)c).sharedMaterial.name + " alpha " + ((Renderer)c).sharedMaterial.color.a : "")
 				+ (c is AudioSource ? (((AudioSource)c).isPlaying ? " playing" : " stopped") + " volume " + ((AudioSource)c).volume : ""));
 	}
 }

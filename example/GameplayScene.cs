@@ -99,7 +99,12 @@ public static class GameplayScene
 		GameObject ballFx = O("BallFX");
 		ballControl.m_speedDisplayObject = Fx("BallSpeedDisplay", ballFx, typeof(GUIText));
 		ballControl.m_wallBounceFxsArray = new[] { Fx("WallBounceFX1", ballFx, null), Fx("WallBounceFX2", ballFx, null), Fx("WallBounceFX3", ballFx, null) };
-		ballControl.m_wallsFlashIgniter = O("WallsFlashIgniter", ballFx, 0, 0, 0, "wallsTopFlashIgniter");
+		// The light running along the top of the walls, which the levels' top flashes react to.
+		GameObject wallManager = O("WallManager", null, 0, 2, 18.5f);
+		wallManager.AddComponent<WallManagerScript>();
+		ballControl.m_wallsFlashIgniter = O("wallsTopFlashIgniter", wallManager, 0, 0, 0, "wallsTopFlashIgniter");
+		ballControl.m_wallsFlashIgniter.AddComponent<BoxCollider>();
+		ballControl.m_wallsFlashIgniter.AddComponent<WallsTopFlashIgniterControlScript>();
 
 		// The 2D UI lies far from the playfield so that its colliders never meet the level's physics queries.
 		GameObject ui = O("UICamera", null, 0, 0, -1000);
@@ -253,7 +258,9 @@ public static class GameplayScene
 		GameObject blocks = O("BlockLayout", root, 0, 0, 0, "_LevelBlockLayouts");
 		GameObject env = O("Environment", root, 0, 0, 0, "_LevelEnvironment");
 		O("ScriptedActions", root, 0, 0, 0, "_LevelScriptedActions");
-		O("floorBottomLine", Box("Floor", env, new Vector3(0, -0.5f, 3), new Vector3(24, 1, 30), "floor"), 0, 0.5f, -15, "floorBottomLine");
+		GameObject floor = Box("Floor", env, new Vector3(0, -0.5f, 3), new Vector3(24, 1, 30), "floor");
+		O("floorBottomLine", floor, 0, 0.5f, -15, "floorBottomLine");
+		Flash<FloorFlashScript>("floorFlash", floor, Vector3.up, new Vector3(24, 1, 30));
 		string wall = nr == IcyLevel ? "wallIcy" : "wall";
 		Wall(wall + "Left", env, new Vector3(-12.5f, 1, 3), new Vector3(1, 2, 30));
 		Wall(wall + "Right", env, new Vector3(12.5f, 1, 3), new Vector3(1, 2, 30));
@@ -269,7 +276,7 @@ public static class GameplayScene
 			for (int c = 0; c < 5; c++)
 				Block(row, "Block" + ++id, "destroyableBlock", (c - 2) * 4, 6 + r * 3, nr >= 4 && r == 2 && c == 2 ? BlockControl.blockTypesEnum.BLOCK_TYPE_DESTROYABLE_EXPLODING : BlockControl.blockTypesEnum.BLOCK_TYPE_DESTROYABLE, 1 + r % 2, id);
 		}
-		LevelMechanisms.Add(root);
+		LevelMechanisms.Add(root, nr);
 		return root;
 	}
 
@@ -279,6 +286,16 @@ public static class GameplayScene
 		GameObject go = Box(name, env, position, size, "border");
 		Art("wallSqueares", go).transform.localScale = new Vector3(1, 0.1f, 1);
 		Art("wallSquearesTopLine", go, 0, 1);
+		Flash<WallsFlashScript>("wallFlash", go, Vector3.zero, size);
+		Flash<WallsTopFlashScript>("wallTopFlash", go, Vector3.up, new Vector3(size.x, 0.2f, size.z));
+	}
+
+	// A see-through overlay with its own trigger that lights up when something passes.
+	static void Flash<T>(string name, GameObject parent, Vector3 position, Vector3 size) where T : Component
+	{
+		GameObject go = Box(name, parent, position, size, "Untagged");
+		go.GetComponent<Renderer>().material.color = new Color(1, 1, 1, 0);
+		go.AddComponent<T>();
 	}
 
 	static void Block(GameObject parent, string name, string tag, float x, float z, BlockControl.blockTypesEnum type, float energy, int id)
@@ -294,6 +311,7 @@ public static class GameplayScene
 		block.m_frozenBlockMaterial = s_blockMaterials[3];
 		block.m_hitBlockMaterial = s_blockMaterials[4];
 		go.AddComponent<ID>().m_ID = id;
+		block.m_hitSfx = B.Sound(go, "blockHitSfx");
 	}
 
 	static GameObject Pickup(string name)

@@ -2,289 +2,172 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using SAC = ScriptedActionController;
-using T = ScriptedActionController.Trigger.triggerEnum;
-using A = ScriptedActionController.Action.actionEnum;
 
-// Level mechanisms (issue 7): scripted actions and the level scripts, built into the loaded level as a level designer would.
+// Level mechanisms (issues 7 and 12): the scripted actions and the level scripts that the start builds into the placeholder levels
+// (example/LevelMechanisms.cs, the README's table), started from the menu and driven with the start's commands.
 public class MechanismTests
 {
-	static int s_id = 5000;
-
-	// Campaign level 5 loaded (no tutorial): Block1..15 in Row1..3, Environment(Clone) with Floor, walls, SealGap.
-	static Play Level(params string[] prefs) { return new Play(new[] { "m_levelToLoad=5" }.Concat(prefs).ToArray()).ToGameplay(); }
+	// Campaign level n loaded (levels 13 and up have no tutorial).
+	static Play Level(int n, params string[] prefs) { return new Play(new[] { "m_levelToLoad=" + n }.Concat(prefs).ToArray()).ToGameplay(); }
 	// The first launch of the ball: the level's scripted-action timers start with it.
 	static Play Launch(Play p) { return p.Do("wait 0.5", "touch Began 640 360 2", "wait 0.1"); }
-
-	// A level object with its ID and renderer, under the level's environment (or parent); a Box has a box collider too.
-	static GameObject Make(string name, float x, float y, float z, string tag = null, GameObject parent = null)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = (parent ?? Host.FindAny("Environment(Clone)")).transform;
-		go.transform.position = new Vector3(x, y, z);
-		go.tag = tag ?? go.tag;
-		go.AddComponent<ID>().m_ID = ++s_id;
-		go.AddComponent<MeshRenderer>();
-		return go;
-	}
-	static GameObject Box(string name, float x, float y, float z, string tag = null, GameObject parent = null)
-	{
-		GameObject go = Make(name, x, y, z, tag, parent);
-		go.AddComponent<BoxCollider>();
-		return go;
-	}
-
-	static SAC Script(T kind, float value, GameObject connected, params SAC.Action[] actions)
-	{
-		SAC sac = Make("Script" + s_id, 0, 0, 0, null, Host.FindAny("ScriptedActions(Clone)")).AddComponent<SAC>();
-		sac.trigger = new SAC.Trigger { m_trigger = kind, m_intValue = value, m_connectedGameObject = connected };
-		sac.actions = actions;
-		return sac;
-	}
-
-	static SAC.Action Act(A kind, GameObject target, float x = 0, float y = 0, float z = 0, bool once = true, float time = 0.2f, Space space = Space.World)
-	{
-		return new SAC.Action { m_action = kind, m_connectedGameObject = target, m_moveRotatateVector3 = new Vector3(x, y, z), m_shouldBeExecutedOnce = once, m_moveRotateDuration = time, m_moveRotateSpace = space };
-	}
-
-	// The designer's wiring: each time the ball enters the returned trigger zone, the action runs.
-	static string OnEnter(SAC.Action act, float retrigger = 0)
-	{
-		GameObject zone = Box("Zone" + (s_id + 1), 0, 0, 40);
-		Script(T.OnBallEntersTriggerCollider, 0, zone, act).trigger.m_delayBeforeNextTriggerPossible = retrigger;
-		return "enter Ball " + zone.name;
-	}
-	static string OnEnter(A kind, GameObject target) { return OnEnter(Act(kind, target, once: false)); }
+	static Play Launched(int n) { return Launch(Level(n)); }
 
 	static Vector3 Pos(string name) { return Host.FindAny(name).transform.position; }
 	static Vector3 Vel(string name) { return Host.FindAny(name).GetComponent<Rigidbody>().velocity; }
 	static bool Shown(Play p, string name) { return p.Look(name).StartsWith(name + " active"); }
-	static GameObject Hidden(string name) { GameObject go = Make(name, 0, 0, 30); go.SetActive(false); return go; }
 
-	// ---- Scripted actions: triggers ----
+	// ---- Scripted actions: triggers (level 13) ----
 
 	[Theory]
-	[InlineData(T.OnDestroyBlocks, 2, null, "hit Ball Block1", "hit Ball Block2")]
-	[InlineData(T.OnDestroyParticularBlock, 0, "Block3", "hit Ball Block1", "hit Ball Block3")]
-	[InlineData(T.OnBallEntersTriggerCollider, 0, "Gate", "enter Ball Other", "enter Ball Gate")]
-	[InlineData(T.OnSwitchSwitched, 0, "Switch", "hit Ball Other", "hit Ball Switch")]
-	[InlineData(T.OnTimePassed, 3, null, "wait 2.5", "wait 0.6")]
-	public void EachTriggerRunsItsActionsOnItsOwnEventOnly(T kind, float value, string connected, string other, string own)
+	[InlineData("LampTwoBlocks", "hit Ball Block1", "hit Ball Block2")]
+	[InlineData("LampBlock3", "hit Ball Block1", "hit Ball Block3")]
+	[InlineData("LampGate", "enter Ball pad_", "enter Ball Gate")]
+	[InlineData("LampSwitch", "hit Ball wallRight", "hit Ball Switch")]
+	[InlineData("LampTimer", "wait 2.5", "wait 0.6")]
+	public void EachTriggerRunsItsActionsOnItsOwnEventOnly(string lamp, string other, string own)
 	{
-		Play p = Level();
-		GameObject lamp = Hidden("Lamp");
-		Box("Gate", 0, 0.5f, 35);
-		Box("Other", 4, 0.5f, 35);
-		Box("Switch", 8, 0.5f, 35, "switch").AddComponent<SwitchScript>();
-		Script(kind, value, connected == null ? null : Host.FindAny(connected), Act(A.EnableObject, lamp));
-		Launch(p).Do(other, "wait 0.1");
-		Assert.False(Shown(p, "Lamp"));
+		Play p = Launched(13).Do(other, "wait 0.1");
+		Assert.False(Shown(p, lamp));
 		p.Do(own, "wait 0.1");
-		Assert.True(Shown(p, "Lamp"));
+		Assert.True(Shown(p, lamp));
 	}
 
-	// ---- Scripted actions: actions ----
+	// ---- Scripted actions: actions (level 14) ----
 
 	[Theory]
-	[InlineData(A.EnableObject, false)]
-	[InlineData(A.DisableObject, true)]
-	public void EnableAndDisableActionsSwitchTheObject(A kind, bool before)
+	[InlineData("ZoneLampOn", "LampOn", true)]
+	[InlineData("ZoneLampOff", "LampOff", false)]
+	public void EnableAndDisableActionsSwitchTheObject(string zone, string lamp, bool after)
 	{
-		Play p = Level();
-		GameObject lamp = Make("Lamp", 0, 0, 30);
-		lamp.SetActive(before);
-		string enter = OnEnter(kind, lamp);
-		Launch(p).Do(enter, "wait 0.1");
-		Assert.Equal(!before, Shown(p, "Lamp"));
+		Play p = Launched(14);
+		Assert.Equal(!after, Shown(p, lamp));
+		p.Do("enter Ball " + zone, "wait 0.1");
+		Assert.Equal(after, Shown(p, lamp));
 	}
 
+	// The crate's move waits its delay, takes its time, and, meant once, does not run again.
 	[Fact]
-	public void MoveByActionMovesTheObjectAfterItsDelay()
+	public void MoveByActionMovesTheObjectAfterItsDelayOnce()
 	{
-		Play p = Level();
-		SAC.Action move = Act(A.MoveObjectBy, Make("Crate", 0, 0.5f, 20), z: -4, time: 1);
-		move.m_actionInitializationDelay = 0.5f;
-		string enter = OnEnter(move);
-		Launch(p).Do(enter, "wait 0.4");
-		Assert.Equal(20, Pos("Crate").z, 3);
-		p.Do("wait 0.6");
-		Assert.InRange(Pos("Crate").z, 17, 19.9f);
-		p.Do("wait 0.6");
+		Play p = Launched(14).Do("enter Ball ZoneCrate", "wait 0.4");
 		Assert.Equal(16, Pos("Crate").z, 3);
+		p.Do("wait 0.6");
+		Assert.InRange(Pos("Crate").z, 13, 15.9f);
+		p.Do("wait 0.6");
+		Assert.Equal(12, Pos("Crate").z, 3);
+		p.Do("enter Ball ZoneCrate", "wait 2");
+		Assert.Equal(12, Pos("Crate").z, 3);
 	}
 
 	[Fact]
 	public void RotateByActionTurnsTheObject()
 	{
-		Play p = Level();
-		string enter = OnEnter(Act(A.RotateObjectBy, Make("Crate", 0, 0.5f, 20), y: 90, time: 0.5f));
-		Launch(p).Do(enter, "wait 0.7");
-		Assert.Equal(90, Host.FindAny("Crate").transform.eulerAngles.y, 2);
+		Launched(14).Do("enter Ball ZoneWheel", "wait 0.7");
+		Assert.Equal(90, Host.FindAny("Wheel").transform.eulerAngles.y, 2);
 	}
 
-	// A conditional move runs only while it ends inside the bounds, read in its own space (the rail lies at z 5).
+	// Each slider may go 2 further only while it ends inside its bounds, read in its own space: once, then no more.
 	[Theory]
-	[InlineData(Space.World, 5)]
-	[InlineData(Space.Self, 7)]
-	public void ConditionalMoveStaysInsideItsBounds(Space space, float endZ)
+	[InlineData("SliderWorld")]
+	[InlineData("SliderSelf")]
+	public void ConditionalMoveStaysInsideItsBounds(string slider)
 	{
-		Play p = Level();
-		GameObject slider = Make("Slider", 0, 0.5f, 5, null, Make("Rail", 0, 0, 5));
-		SAC.Action move = Act(A.MoveObjectBy, slider, z: 2, once: false, time: 0.1f, space: space);
-		move.m_conditionalMovement = true;
-		move.m_positionConditionMinVector3 = new Vector3(-1, -1, -1);
-		move.m_positionConditionMaxVector3 = new Vector3(1, 1, 3);
-		string enter = OnEnter(move);
-		Launch(p).Do(enter, "wait 0.3", enter, "wait 0.3", enter, "wait 0.3");
-		Assert.Equal(endZ, Pos("Slider").z, 3);
+		string enter = "enter Ball Zone" + slider;
+		Launched(14).Do(enter, "wait 0.3", enter, "wait 0.3", enter, "wait 0.3");
+		Assert.Equal(16, Pos(slider).z, 3);
 	}
 
 	[Fact]
 	public void RandomMoveGoesSomewhereInsideTheBounds()
 	{
-		Play p = Level();
-		SAC.Action move = Act(A.MoveObjectBy, Make("Crate", 10, 0.5f, 10), time: 0.1f);
-		move.m_conditionalMovement = move.m_moveToRandomPosition = true;
-		move.m_positionConditionMinVector3 = new Vector3(-3, 0.5f, 20);
-		move.m_positionConditionMaxVector3 = new Vector3(3, 0.5f, 24);
-		string enter = OnEnter(move);
-		Launch(p).Do(enter, "wait 0.3");
-		Vector3 at = Pos("Crate");
-		Assert.InRange(at.x, -3, 3);
-		Assert.InRange(at.z, 20, 24);
+		Launched(14).Do("enter Ball ZoneDrift", "wait 0.3");
+		Vector3 at = Pos("Drifter");
+		Assert.NotEqual(new Vector3(8, 0.5f, 16), at);
+		Assert.InRange(at.x, -10, 10);
+		Assert.InRange(at.z, 14, 17);
 	}
 
-	[Theory]
-	[InlineData(A.InitObjectsDefaultAction, false, true)]
-	[InlineData(A.FinishObjectsDefaultAction, true, false)]
-	public void DefaultActionsStartAndStopTheObjectsMechanism(A kind, bool runningBefore, bool runningAfter)
-	{
-		Play p = Level();
-		GameObject obstacle = Box("Obstacle", 0, 0.5f, 20);
-		obstacle.AddComponent<MovingObstacleScript>().m_enabled = runningBefore;
-		string enter = OnEnter(kind, obstacle);
-		Launch(p).Do(enter, "wait 0.1");
-		float x = Pos("Obstacle").x;
-		p.Do("wait 0.2");
-		Assert.Equal(runningAfter, Pos("Obstacle").x != x);
-	}
-
-	// ---- Scripted actions: the rules they rest on ----
-
-	[Theory]
-	[InlineData(true, 2)]
-	[InlineData(false, 6)]
-	public void AnActionMeantOnceRunsOnTheFirstTriggerOnly(bool once, float endZ)
-	{
-		Play p = Level();
-		string enter = OnEnter(Act(A.MoveObjectBy, Make("Crate", 0, 0.5f, 0), z: 2, once: once, time: 0.1f));
-		Launch(p).Do(enter, "wait 0.3", enter, "wait 0.3", enter, "wait 0.3");
-		Assert.Equal(endZ, Pos("Crate").z, 3);
-	}
+	// ---- Scripted actions: the rules they rest on (level 15) ----
 
 	[Fact]
 	public void ATriggerWaitsItsDelayBeforeItCanFireAgain()
 	{
-		Play p = Level();
-		string enter = OnEnter(Act(A.MoveObjectBy, Make("Crate", 0, 0.5f, 0), z: 1, once: false, time: 0.1f), 2);
-		Launch(p).Do(enter, "wait 1", enter, "wait 1.1");
-		Assert.Equal(1, Pos("Crate").z, 3);
-		p.Do(enter, "wait 0.3");
-		Assert.Equal(2, Pos("Crate").z, 3);
+		Play p = Launched(15).Do("enter Ball ZoneStep", "wait 1", "enter Ball ZoneStep", "wait 1.1");
+		Assert.Equal(16, Pos("Stepper").z, 3);
+		p.Do("enter Ball ZoneStep", "wait 0.3");
+		Assert.Equal(17, Pos("Stepper").z, 3);
 	}
 
 	[Fact]
 	public void AMoveStillRunningIsNotQueuedAgain()
 	{
-		Play p = Level();
-		string enter = OnEnter(Act(A.MoveObjectBy, Make("Crate", 0, 0.5f, 0), z: 2, once: false, time: 1));
-		Launch(p).Do(enter, "wait 0.3", enter, "wait 1.2");
-		Assert.Equal(2, Pos("Crate").z, 3);
+		Launched(15).Do("enter Ball ZoneSlowCrate", "wait 0.3", "enter Ball ZoneSlowCrate", "wait 1.2");
+		Assert.Equal(17, Pos("SlowCrate").z, 3);
 	}
 
 	// Nothing counts before the first launch; then the timer fires each interval (at once too, if it starts immediately).
 	[Theory]
-	[InlineData(false, 0, 2)]
-	[InlineData(true, 1, 3)]
-	public void TimersAndTriggersStartWithTheFirstLaunch(bool immediate, float atStart, float later)
+	[InlineData("TimerCrate", 15, 17)]
+	[InlineData("TimerCrateNow", 16, 18)]
+	public void TimersAndTriggersStartWithTheFirstLaunch(string crate, float atStart, float later)
 	{
-		Play p = Level();
-		SAC timer = Script(T.OnTimePassed, 1, null, Act(A.MoveObjectBy, Make("Crate", 0, 0.5f, 0), z: 1, once: false, time: 0.1f));
-		timer.trigger.m_startImmediate = immediate;
-		string enter = OnEnter(A.EnableObject, Hidden("Lamp"));
-		p.Do("wait 2.5", enter, "wait 0.1");
-		Assert.Equal(0, Pos("Crate").z, 3);
-		Assert.False(Shown(p, "Lamp"));
+		Play p = Level(15).Do("wait 2.5", "enter Ball ZoneStep", "wait 0.1");
+		Assert.Equal(15, Pos(crate).z, 3);
+		Assert.Equal(15, Pos("Stepper").z, 3);
 		p.Do("touch Began 640 360 2", "wait 0.5");
-		Assert.Equal(atStart, Pos("Crate").z, 3);
-		p.Do("wait 2", enter, "wait 0.1");
-		Assert.Equal(later, Pos("Crate").z, 3);
-		Assert.True(Shown(p, "Lamp"));
+		Assert.Equal(atStart, Pos(crate).z, 3);
+		p.Do("wait 2", "enter Ball ZoneStep", "wait 0.3");
+		Assert.Equal(later, Pos(crate).z, 3);
+		Assert.Equal(16, Pos("Stepper").z, 3);
 	}
 
-	// The level's scripted actions are copied from the level prefab apart from its blocks: their connected objects are re-pointed to the level's copies by ID.
 	[Fact]
-	public void ConnectedObjectsArePointedAtTheLevelsCopiesByID()
+	public void DefaultActionsStartAndStopTheObjectsMechanism()
 	{
-		Play p = new Play("m_levelToLoad=5");
-		GameplayScene.RegisterLevelPrefabs();
-		GameObject prefab = (GameObject)Resources.Load("Levels/Full/Level05", typeof(GameObject));
-		Host.MakePrefab(() =>
-		{
-			GameObject lamp = Make("Lamp", 0, 0, 30, null, prefab.transform.GetChild(1).gameObject);
-			lamp.SetActive(false);
-			GameObject block3 = prefab.GetComponentsInChildren<BlockControl>().First(b => b.name == "Block3").gameObject;
-			SAC sac = Make("LampScript", 0, 0, 0, null, prefab.transform.GetChild(2).gameObject).AddComponent<SAC>();
-			sac.trigger = new SAC.Trigger { m_trigger = T.OnDestroyParticularBlock, m_connectedGameObject = block3 };
-			sac.actions = new[] { Act(A.EnableObject, lamp) };
-			return prefab;
-		});
-		Launch(p.ToGameplay()).Do("hit Ball Block3", "wait 0.1");
-		Assert.True(Shown(p, "Lamp"));
+		Play p = Launched(15).Do("wait 0.2");
+		Assert.Equal(8, Pos("Obstacle").x);
+		p.Do("enter Ball ZoneObstacleGo", "wait 0.2");
+		float x = Pos("Obstacle").x;
+		Assert.NotEqual(8, x);
+		p.Do("enter Ball ZoneObstacleStop", "wait 0.1");
+		x = Pos("Obstacle").x;
+		p.Do("wait 0.2");
+		Assert.Equal(x, Pos("Obstacle").x);
 	}
 
 	// ---- The level scripts ----
 
+	// Level 17: IN leads to OUT, not back; both ends of the two-way teleport lead to the other.
 	[Theory]
-	[InlineData(false, 6)]
-	[InlineData(true, -6)]
-	public void TeleportMovesTheBallFromAnInToAnOut(bool both, float backX)
+	[InlineData("TeleportIN", "TeleportOUT", 10, 10)]
+	[InlineData("WarpA", "WarpB", 10, -10)]
+	public void TeleportMovesTheBallFromAnInToAnOut(string into, string outOf, float outX, float backX)
 	{
-		Play p = Level();
-		GameObject teleport = Make("Teleport", 0, 0.5f, 0);
-		Box("IN", -6, 0.5f, 0, null, teleport);
-		Box("OUT", 6, 0.5f, 2, null, teleport);
-		teleport.AddComponent<TeleportScript>().m_bothDirectionTeleport = both;
-		Launch(p).Do("enter Ball IN");
-		Assert.Equal(new Vector3(6, 0.5f, 2), Pos("Ball"));
-		p.Do("wait 0.2", "enter Ball OUT");
+		Play p = Launched(17).Do("enter Ball " + into);
+		Assert.Equal(Pos(outOf), Pos("Ball"));
+		Assert.Equal(outX, Pos("Ball").x);
+		p.Do("wait 0.2", "enter Ball " + outOf);
 		Assert.Equal(backX, Pos("Ball").x);
 	}
 
 	[Fact]
 	public void TeleportBlocksMovesABlockAcrossOncePerThreeSeconds()
 	{
-		Play p = Level();
-		GameObject portal = Make("BlockPortal", 0, 0.5f, 6);
-		Box("PortalA", -8, 0.5f, 6, null, portal);
-		Box("PortalB", 8, 0.5f, 6, null, portal);
-		portal.AddComponent<TeleportBlocksScript>();
-		Launch(p).Do("enter Ball PortalA", "enter Block1 PortalA");
+		Play p = Launched(17).Do("enter Ball PortalA", "enter Block1 PortalA");
 		Assert.Equal(new Vector3(0, 0.5f, -7), Pos("Ball"));
-		Assert.Equal(new Vector3(8, 0.5f, 6), Pos("Block1"));
+		Assert.Equal(new Vector3(11, 0.5f, 6), Pos("Block1"));
 		p.Do("wait 1", "enter Block1 PortalB");
-		Assert.Equal(8, Pos("Block1").x);
+		Assert.Equal(11, Pos("Block1").x);
 		p.Do("wait 2.1", "enter Block1 PortalB");
-		Assert.Equal(-8, Pos("Block1").x);
+		Assert.Equal(-11, Pos("Block1").x);
 	}
 
 	[Fact]
 	public void SwitchFlashesColoursAndSqueezesWhenTheBallHitsIt()
 	{
-		Play p = Level();
-		GameObject sw = Box("Switch", 8, 0.5f, 0, "switch");
-		sw.AddComponent<SwitchScript>();
-		Launch(p);
+		Play p = Launched(13);
+		GameObject sw = Host.FindAny("Switch");
 		Assert.NotEqual(Color.white, sw.GetComponent<Renderer>().material.color);
 		p.Do("hit Ball Switch", "wait 0.2");
 		Assert.Equal(0.9f, sw.transform.localScale.x, 3);
@@ -296,77 +179,54 @@ public class MechanismTests
 	[Fact]
 	public void SwitchIgnoresTheBallWhileSwitchingAndWhenFinished()
 	{
-		Play p = Level();
-		GameObject sw = Box("Switch", 8, 0.5f, 0, "switch");
-		sw.AddComponent<SwitchScript>();
-		Script(T.OnSwitchSwitched, 0, sw, Act(A.MoveObjectBy, Make("Crate", 0, 0.5f, 0), z: 1, once: false, time: 0.1f));
-		string finish = OnEnter(A.FinishObjectsDefaultAction, sw);
-		Launch(p).Do("hit Ball Switch", "wait 0.5", "hit Ball Switch", "wait 0.7", "hit Ball Switch", "wait 0.3");
-		Assert.Equal(2, Pos("Crate").z, 3);
-		p.Do(finish, "wait 1.2", "hit Ball Switch", "wait 0.3");
-		Assert.Equal(2, Pos("Crate").z, 3);
+		Play p = Launched(13).Do("hit Ball Switch", "wait 0.5", "hit Ball Switch", "wait 0.7", "hit Ball Switch", "wait 0.3");
+		Assert.Equal(2, Pos("SwitchCrate").z, 3);
+		p.Do("enter Ball ZoneSwitchOff", "wait 1.2", "hit Ball Switch", "wait 0.3");
+		Assert.Equal(2, Pos("SwitchCrate").z, 3);
 	}
 
-	// The piston crushes the blocks it falls on; landing on the floor throws the blocks up and, if reusable, it goes back up.
+	// Level 18: the zone takes the support away; the piston crushes the block it falls on, landing on the floor throws the blocks up, and it goes back up.
 	[Fact]
 	public void GiantPistonCrushesBlocksShakesTheLevelAndReturns()
 	{
-		Play p = Level();
-		GameObject rig = Make("PistonRig", 0, 0, 0);
-		GameObject piston = Box("Piston", 0, 8, 0, null, rig);
-		Make("PistonSupport", 0, 10, 0, null, rig).SetActive(false);
-		piston.AddComponent<GiantPistonScript>().m_reusable = true;
-		p.Do("wait 0.1", "move Piston 0 1 0", "hit Piston Block1", "hit Piston Floor", "wait 0.1");
+		Play p = Launched(18).Do("enter Ball ZonePistonDrop", "wait 0.1");
+		Assert.False(Shown(p, "PistonSupport"));
+		p.Do("move Piston 0 1 12", "hit Piston Block12", "hit Piston Floor", "wait 0.1");
 		Assert.True(Vel("Block2").y > 10);
 		p.Do("wait 3");
-		Assert.False(Shown(p, "Block1"));
-		Assert.Equal(new Vector3(0, 8, 0), Pos("Piston"));
+		Assert.False(Shown(p, "Block12"));
+		Assert.Equal(new Vector3(0, 8, 14), Pos("Piston"));
 		Assert.True(Shown(p, "PistonSupport"));
 	}
 
 	[Fact]
 	public void GiantPistonShakesOnlyOnceUntilItIsBack()
 	{
-		Play p = Level();
-		GameObject rig = Make("PistonRig", 0, 0, 0);
-		Box("Piston", 0, 1, 0, null, rig).AddComponent<GiantPistonScript>();
-		Make("PistonSupport", 0, 10, 0, null, rig);
-		p.Do("wait 0.1", "hit Piston Floor");
+		Play p = Launched(18).Do("hit Piston Floor", "wait 0.1");
 		float y = Vel("Block2").y;
-		p.Do("wait 2.5", "hit Piston Floor");
+		p.Do("wait 2.4", "hit Piston Floor", "wait 0.1");
 		Assert.Equal(y, Vel("Block2").y);
-		p.Do("wait 0.6", "hit Piston Floor");
+		p.Do("wait 0.5", "hit Piston Floor", "wait 0.1");
 		Assert.True(Vel("Block2").y > y);
 	}
 
 	[Theory]
-	[InlineData(false, 8, 0)]
-	[InlineData(true, 0, -19)]
-	public void GravityChangerSetsTheGravityAndSwitchesItBack(bool onOff, float endX, float endY)
+	[InlineData("ZoneGravityLeft", -8, 0)]
+	[InlineData("ZoneGravityToggle", 8, -19)]
+	public void GravityChangerSetsTheGravityAndSwitchesItBack(string zone, float x, float endY)
 	{
-		Play p = Level();
-		GravityChangerScript changer = Make("GravityChanger", 0, 0, 30).AddComponent<GravityChangerScript>();
-		changer.m_targetGravity = new Vector3(8, 0, 0);
-		changer.m_switchOnOff = onOff;
-		string enter = OnEnter(A.InitObjectsDefaultAction, changer.gameObject);
-		Launch(p).Do(enter, "wait 0.1");
-		Assert.Equal(new Vector3(8, 0, 0), Physics.gravity);
-		p.Do(enter, "wait 0.1");
-		Assert.Equal(new Vector3(endX, endY, 0), Physics.gravity);
+		Play p = Launched(18).Do("enter Ball " + zone, "wait 0.1");
+		Assert.Equal(new Vector3(x, 0, 0), Physics.gravity);
+		p.Do("enter Ball " + zone, "wait 0.1");
+		Assert.Equal(endY == 0 ? new Vector3(x, 0, 0) : new Vector3(0, endY, 0), Physics.gravity);
 	}
 
-	// The belt lays segments along its length between its two ends and runs them along, each wrapping round at the far end.
+	// Level 19: the belt lays segments along its length between its two ends and runs them along, each wrapping round at the far end.
 	[Fact]
 	public void ConveyorBeltLaysSegmentsAndRunsThem()
 	{
-		Play p = Level();
-		GameObject belt = Make("Belt", 0, 0, 20);
-		Box("Segment", 0, 0, 20, "conveyorBelt", belt).AddComponent<ConveyorBeliSegmentScript>().GetComponent<BoxCollider>().size = new Vector3(2, 0.2f, 2);
-		Make("BeltEnd1", 0, 0, 20, null, belt);
-		Make("BeltEnd2", 0, 0, 20, null, belt);
-		belt.AddComponent<ConveyorBeliScript>().m_length = 10;
-		p.Do("wait 0.1");
-		Transform[] segments = belt.GetComponentsInChildren<ConveyorBeliSegmentScript>().Select(s => s.transform).ToArray();
+		Play p = Level(19).Do("wait 0.1");
+		Transform[] segments = Host.FindAny("Belt").GetComponentsInChildren<ConveyorBeliSegmentScript>().Select(s => s.transform).ToArray();
 		Assert.Equal(6, segments.Length);
 		Assert.False(Shown(p, "Segment"));
 		Assert.Equal(-5, Pos("BeltEnd1").x);
@@ -377,176 +237,164 @@ public class MechanismTests
 		Assert.InRange(segments[5].position.x, -5, 0);
 	}
 
-	// The dropper holds its blocks hidden and frozen, carries them along as it moves, and drops one each spawning delay.
+	// The dropper holds its blocks hidden and frozen, carries them along as it moves, and once started drops one each spawning delay.
 	[Fact]
 	public void BlocksDropperDropsItsBlocksOneByOne()
 	{
-		Play p = Level();
-		GameObject dropper = Make("Dropper", 0, 3, 20);
-		GameObject held = Make("DropperBlocks", 0, 3, 20);
-		for (int i = 1; i <= 2; i++)
-		{
-			GameObject block = Box("Dropped" + i, 0, 3, 20, "destroyableBlock", held);
-			block.AddComponent<Rigidbody>().mass = 5;
-			block.AddComponent<BlockControl>().m_blockEnergy = 1;
-		}
-		BlocksDropperScript script = dropper.AddComponent<BlocksDropperScript>();
-		script.m_blocksAttachedParent = held;
-		script.m_blockDropperExit = Make("DropperExit", 0, 2, 20, null, dropper);
-		script.m_spawningDelay = 1;
-		script.m_kickOutForce = 10;
-		p.Do("wait 0.2");
+		Play p = Launched(19);
 		Assert.False(Shown(p, "Dropped1") || Shown(p, "Dropped2"));
-		p.Do("wait 1");
+		p.Do("enter Ball ZoneDropper", "wait 0.2");
 		Assert.True(Shown(p, "Dropped1"));
 		Assert.Equal(new Vector3(0, 2, 0), Vel("Dropped1"));
 		Assert.False(Shown(p, "Dropped2"));
-		p.Do("move Dropper 4 3 20", "wait 1");
+		p.Do("move Dropper 4 3 14", "wait 1");
 		Assert.True(Shown(p, "Dropped2"));
-		Assert.Equal(new Vector3(4, 3, 20), Pos("Dropped2"));
-		Assert.Equal(new Vector3(0, 3, 20), Pos("Dropped1"));
+		Assert.Equal(new Vector3(4, 3, 14), Pos("Dropped2"));
+		Assert.Equal(new Vector3(0, 3, 14), Pos("Dropped1"));
 	}
 
-	// All the level's blocks, the blocks under a parent, or one block change to the target type, and back when finished.
-	[Theory]
-	[InlineData(true, null, true, true)]
-	[InlineData(false, "Row1", true, false)]
-	[InlineData(false, "Block3", false, false)]
-	public void BlocksTypeChangerChangesBlocksAndBack(bool all, string target, bool row1Changes, bool row2Changes)
+	// A dropped block's flash lights up while the block moves and fades once it stands.
+	[Fact]
+	public void MovableObjectFlashFollowsTheBlocksMovement()
 	{
-		Play p = Level();
-		BlocksTypeChanger changer = Make("TypeChanger", 0, 0, 30).AddComponent<BlocksTypeChanger>();
-		changer.m_targetBlockType = BlockControl.blockTypesEnum.BLOCK_TYPE_CONCRETE;
-		changer.m_changeAllBlocks = all;
-		changer.m_targetBlocksParent = target == "Row1" ? Host.FindAny(target) : null;
-		changer.m_targetBlock = target == "Block3" ? Host.FindAny(target) : null;
-		string init = OnEnter(A.InitObjectsDefaultAction, changer.gameObject), finish = OnEnter(A.FinishObjectsDefaultAction, changer.gameObject);
+		Launched(19).Do("enter Ball ZoneDropper", "wait 1.5");
+		Renderer flash = Host.FindAny("DroppedFlash1").GetComponent<Renderer>();
+		Assert.True(flash.enabled);
+		float lit = flash.material.color.a;
+		Assert.InRange(lit, 0.01f, 2 * 6 / 255f);
+		Host.FindAny("Dropped1").GetComponent<Rigidbody>().velocity = Vector3.zero;
+		Host.Run(3.5f);
+		Assert.True(flash.material.color.a < lit / 2);
+	}
+
+	// All the level's blocks, the blocks under a parent, or one block change to concrete, and back when finished.
+	[Theory]
+	[InlineData("All", true, true)]
+	[InlineData("Row1", true, false)]
+	[InlineData("Block3", false, false)]
+	public void BlocksTypeChangerChangesBlocksAndBack(string changer, bool row1Changes, bool row2Changes)
+	{
+		Play p = Launched(19).Do("enter Ball ZoneConcrete" + changer, "wait 0.6");
 		Func<string, bool> concrete = n => p.Get<BlockControl>(n).GetBlockType() == BlockControl.blockTypesEnum.BLOCK_TYPE_CONCRETE;
-		Launch(p).Do(init, "wait 0.6");
 		Assert.True(concrete("Block3"));
 		Assert.Equal(row1Changes, concrete("Block1"));
 		Assert.Equal(row2Changes, concrete("Block6"));
-		p.Do(finish, "wait 0.6");
+		p.Do("enter Ball ZoneConcrete" + changer + "End", "wait 0.6");
 		Assert.False(concrete("Block3") || concrete("Block1") || concrete("Block6"));
 	}
 
+	// Level 20.
 	[Fact]
 	public void BouncyWallBoostsTheBallForAMomentAndBounces()
 	{
-		Play p = Level();
-		GameObject wall = Box("BouncyWall", 10, 1, 0, "bouncyWall");
-		wall.AddComponent<AudioSource>();
-		wall.AddComponent<BouncyWallScript>();
-		Launch(p).Do("wait 0.3");
+		Play p = Launched(20).Do("wait 0.3");
 		float speed = Vel("Ball").magnitude;
 		p.Do("hit Ball BouncyWall", "wait 0.05");
-		Assert.NotEqual(10, Pos("BouncyWall").x);
+		Assert.NotEqual(11, Pos("BouncyWall").x);
+		Assert.True(p.Get<AudioSource>("BouncyWall").isPlaying);
 		p.Do("wait 0.05");
 		Assert.True(Vel("Ball").magnitude > speed * 1.5f);
 		p.Do("wait 0.6");
 		Assert.InRange(Vel("Ball").magnitude, speed * 0.9f, speed * 1.1f);
-		Assert.Equal(new Vector3(10, 1, 0), Pos("BouncyWall"));
+		Assert.Equal(new Vector3(11, 1, 0), Pos("BouncyWall"));
 	}
 
 	// Emergency: the main light dims and the rotating beacons light up; when finished, back to normal and the beacons off.
 	[Fact]
 	public void EmergencyLightsDimTheLevelAndTurnTheBeacons()
 	{
-		Play p = Level();
-		GameObject lights = Make("EmergencyLights", 0, 5, 0);
-		GameObject beacon = Make("Beacon", 0, 5, 0, null, lights);
-		beacon.AddComponent<Light>().intensity = 2;
-		beacon.AddComponent<EmergencyLightScript>().m_rotationSpeed = 3;
-		lights.AddComponent<EmergencyLightsScript>();
-		string init = OnEnter(A.InitObjectsDefaultAction, lights), finish = OnEnter(A.FinishObjectsDefaultAction, lights);
+		Play p = Launched(20);
 		Light main = p.Get<Light>("Main Light");
-		Launch(p);
-		Assert.False(Shown(p, "Beacon"));
-		p.Do(init, "wait 3");
+		Assert.False(Shown(p, "Beacon1"));
+		p.Do("enter Ball ZoneAlarm", "wait 3");
 		Assert.True(main.intensity < 0.1f);
-		Assert.InRange(beacon.GetComponent<Light>().intensity, 1.5f, 2);
-		Assert.NotEqual(Quaternion.identity, beacon.transform.rotation);
-		p.Do(finish, "wait 3");
+		Assert.InRange(p.Get<Light>("Beacon1").intensity, 1.5f, 2);
+		Assert.NotEqual(Quaternion.identity, Host.FindAny("Beacon1").transform.rotation);
+		p.Do("enter Ball ZoneAlarmOff", "wait 3");
 		Assert.True(main.intensity > 0.75f);
-		Assert.False(Shown(p, "Beacon"));
-	}
-
-	// A fan pushes the blocks and, once launched, the ball away; a magnet pulls them in.
-	[Theory]
-	[InlineData(typeof(FanScript), 1)]
-	[InlineData(typeof(MagnetScript), -1)]
-	public void FanPushesAndMagnetPullsBlocksAndTheLaunchedBall(Type kind, int sign)
-	{
-		Play p = Level();
-		GameObject device = Box("Device", -4, 0.5f, -1);
-		device.AddComponent<Rigidbody>();
-		kind.GetField("m_isEnabled").SetValue(device.AddComponent(kind), true);
-		p.Do("wait 0.3");
-		Assert.True(sign * Vel("Block1").x < 0 && sign * Vel("Block1").z > 0);
-		Assert.Equal(Vector3.zero, Vel("Ball"));
-		Launch(p).Do("wait 0.2");
-		Assert.True(sign * Vel("Ball").x > 0);
-	}
-
-	[Theory]
-	[InlineData(MovingObstacleScript.axiesEnum.X, MovingObstacleScript.dirEnum.forward)]
-	[InlineData(MovingObstacleScript.axiesEnum.Z, MovingObstacleScript.dirEnum.reverse)]
-	public void MovingObstacleRunsAlongItsAxisAndWrapsAround(MovingObstacleScript.axiesEnum axis, MovingObstacleScript.dirEnum dir)
-	{
-		Play p = Level();
-		MovingObstacleScript obstacle = Box("Obstacle", 0, 0.5f, 0).AddComponent<MovingObstacleScript>();
-		obstacle.m_axis = axis;
-		obstacle.m_direction = dir;
-		obstacle.m_lowBorder = -2;
-		obstacle.m_highBorder = 2;
-		Func<float> along = () => axis == MovingObstacleScript.axiesEnum.X ? Pos("Obstacle").x : -Pos("Obstacle").z;
-		p.Do("wait 0.3");
-		Assert.InRange(along(), 0.9f, 1.6f);
-		p.Do("wait 0.5");
-		Assert.InRange(along(), -2.5f, -0.5f);
+		Assert.False(Shown(p, "Beacon1"));
 	}
 
 	[Fact]
 	public void MoveFromToFromGoesThereAndBack()
 	{
-		Play p = Level();
-		MoveFromToFrom pusher = Make("Pusher", 0, 0.5f, 20).AddComponent<MoveFromToFrom>();
-		pusher.m_toTranslation = new Vector3(0, 0, -3);
-		string enter = OnEnter(A.InitObjectsDefaultAction, pusher.gameObject);
-		Launch(p).Do(enter, "wait 1.05", enter);
-		Assert.Equal(17, Pos("Pusher").z, 1);
+		Play p = Launched(20).Do("enter Ball ZonePusher", "wait 1.05", "enter Ball ZonePusher");
+		Assert.Equal(13, Pos("Pusher").z, 1);
 		p.Do("wait 1.1");
-		Assert.Equal(20, Pos("Pusher").z, 1);
+		Assert.Equal(16, Pos("Pusher").z, 1);
 	}
 
-	// The cloner puts a mirrored copy of the pad across the level that follows the real pad; finished, the copy goes.
+	// Level 21: the fan (left) blows Block1 and the launched ball away, the magnet (right) pulls Block5 and the ball in; a ball not launched stays.
+	[Theory]
+	[InlineData("Block1", 1, -9)]
+	[InlineData("Block5", -1, 9)]
+	public void FanPushesAndMagnetPullsBlocksAndTheLaunchedBall(string block, int zSign, float ballX)
+	{
+		Play p = Level(21).Do("wait 0.3");
+		Assert.True(Vel(block).x < 0);
+		Assert.Equal(zSign, Math.Sign(Vel(block).z));
+		Assert.Equal(Vector3.zero, Vel("Ball"));
+		Launch(p).Do("move Ball " + ballX + " 0.5 0", "wait 0.2");
+		Assert.True(Vel("Ball").x < 0);
+	}
+
+	// Level 23: each obstacle runs its speed a physics step along its axis (x forwards, z backwards) between its borders,
+	// wrapping round from the far one to the near one; tracked frame by frame.
+	[Theory]
+	[InlineData("ObstacleX", 0.1f, 1.2f)]
+	[InlineData("ObstacleZ", -0.06f, 1.8f)]
+	public void MovingObstacleRunsAlongItsAxisAndWrapsAround(string obstacle, float step, float seconds)
+	{
+		Play p = Level(23);
+		Func<float> along = () => obstacle == "ObstacleX" ? Pos(obstacle).x : Pos(obstacle).z;
+		float previous = along();
+		int runs = 0, wraps = 0, frames = (int)(seconds * 30);
+		for (int frame = 0; frame < frames; frame++)
+		{
+			p.Do("wait 0.03");
+			float delta = along() - previous;
+			previous = along();
+			Assert.InRange(previous, -2.5f - Math.Abs(step), 2.5f + Math.Abs(step));
+			if (Math.Sign(delta) == Math.Sign(step) && Math.Abs(delta) <= 2 * Math.Abs(step) + 0.001f)
+				runs++;
+			else if (Math.Abs(delta) > 4)
+				wraps++;
+		}
+		Assert.InRange(wraps, 1, 2);
+		Assert.Equal(frames, runs + wraps);
+	}
+
+	// Each moving obstacle reports its speed when it changes; the loop plays at the loudest report of the frame and stops when they stand.
+	[Fact]
+	public void MovingObstaclesSoundAtTheLoudestOfTheFrame()
+	{
+		Play p = Launched(23).Do("enter Ball ZoneObstaclesStop", "wait 0.2");
+		AudioSource loop = p.Get<AudioSource>("DropperMove");
+		Assert.False(loop.isPlaying);
+		p.Do("enter Ball ZoneObstaclesGo", "wait 0.1");
+		Assert.True(loop.isPlaying);
+		Assert.Equal(0.5f, loop.volume, 3);
+	}
+
+	// Level 24: a mirrored copy of the pad across the level follows the real pad; finished, the copy goes.
 	[Fact]
 	public void PadClonerMirrorsThePadAndFollowsIt()
 	{
-		Play p = Level();
-		GameObject cloner = Make("PadCloner", 0, 0, 30);
-		cloner.AddComponent<PadClonerScript>();
-		string finish = OnEnter(A.FinishObjectsDefaultAction, cloner);
-		Launch(p);
+		Play p = Launched(24);
 		Assert.Equal(new Vector3(0, 0.5f, 12), Pos("Pad(Clone)"));
 		Assert.Equal(180, Host.FindAny("Pad(Clone)").transform.eulerAngles.y, 1);
 		p.Do("touch Began 640 360", "touch Moved 740 360", "touch Ended 740 360", "wait 0.1");
 		Assert.NotEqual(0, Pos("Pad").x);
 		Assert.Equal(Pos("Pad").x, Pos("Pad(Clone)").x, 3);
-		p.Do(finish, "wait 0.1");
+		p.Do("enter Ball ZoneClonerOff", "wait 0.1");
 		Assert.Null(Host.FindAny("Pad(Clone)"));
 	}
 
+	// Level 25.
 	[Fact]
 	public void PadTranslationMovesThePadSealGapAndBottomBox()
 	{
-		Play p = Level();
-		PadTranslationScript shift = Make("PadShift", 0, 0, 30).AddComponent<PadTranslationScript>();
-		shift.m_translationVector = new Vector3(0, 0, -3);
-		shift.m_sealGapObject = Host.FindAny("SealGap");
-		shift.m_bottomBBObject = Host.FindAny("outsideOfGameplayAreaBoundingBox");
-		string enter = OnEnter(A.InitObjectsDefaultAction, shift.gameObject);
-		Launch(p).Do(enter, "wait 0.1");
+		Play p = Launched(25).Do("enter Ball ZonePadShift", "wait 0.1");
 		Assert.Equal(-11, Pos("Pad").z, 3);
 		Assert.Equal(-13, Pos("SealGap").z, 3);
 		Assert.Equal(-19, Pos("outsideOfGameplayAreaBoundingBox").z, 3);
@@ -556,129 +404,95 @@ public class MechanismTests
 	[Fact]
 	public void SideWallExplodingElementBlowsUpAndGoes()
 	{
-		Play p = Level();
-		GameObject element = Box("WallPiece", -12.5f, 1, 10, "border");
-		GameObject fx = Make("WallPieceFX", -12.5f, 1, 10, null, element);
-		fx.SetActive(false);
-		element.AddComponent<SideWallExplodingElement>().m_explosionParticle = fx;
-		string enter = OnEnter(A.InitObjectsDefaultAction, element);
-		Launch(p).Do(enter, "wait 0.1");
-		Assert.True(Shown(p, "WallPieceFX"));
-		Assert.False(element.GetComponent<Renderer>().enabled || element.GetComponent<Collider>().enabled);
+		Play p = Launched(25).Do("enter Ball ZoneSideBlast", "wait 0.1");
+		GameObject piece = Host.FindAny("SidePiece");
+		Assert.True(Shown(p, "SidePieceFX"));
+		Assert.False(piece.GetComponent<Renderer>().enabled || piece.GetComponent<Collider>().enabled);
 		p.Do("wait 2");
-		Assert.False(Shown(p, "WallPiece"));
+		Assert.False(Shown(p, "SidePiece"));
 	}
 
+	// Level 2 (a tutorial level).
 	[Fact]
 	public void TutorialStepActivatorShowsAndFinishesItsStep()
 	{
-		Play p = Level("m_levelToLoad=2");
-		GameObject step = Make("TutorialTrigger", 0, 0, 30);
-		step.AddComponent<TutorialStepActivatorScript>().m_tutorialStep = 1;
-		string init = OnEnter(A.InitObjectsDefaultAction, step), finish = OnEnter(A.FinishObjectsDefaultAction, step);
-		Launch(p);
+		Play p = Launched(2);
 		Assert.DoesNotContain("SLIDE YOUR FINGER", p.Look());
-		p.Do(init, "wait 0.6");
+		p.Do("enter Ball ZoneTutorial", "wait 0.6");
 		Assert.Contains("SLIDE YOUR FINGER", p.Look());
-		p.Do(finish, "wait 0.6");
+		p.Do("enter Ball ZoneTutorialEnd", "wait 0.6");
 		Assert.DoesNotContain("SLIDE YOUR FINGER", p.Look());
 	}
 
-	// The floor block rises when the ball rolls over it and sinks back after its delay.
+	// Level 26: the floor block rises when the ball rolls over it and sinks back after its delay.
 	[Fact]
 	public void FloorBlockObstacleRisesUnderTheBallAndSinksBack()
 	{
-		Play p = Level();
-		GameObject block = Box("FloorBlock", 0, 0, 20, "obstacle");
-		block.AddComponent<Rigidbody>();
-		FloorBlockObstacleScript script = block.AddComponent<FloorBlockObstacleScript>();
-		script.m_moveHeight = 2;
-		script.m_moveDuration = 0.5f;
-		script.m_moveDelayBeforeMovingBack = 1;
-		p.Do("wait 0.1", "enter Ball FloorBlock", "wait 0.6");
+		Level(26).Do("wait 0.1", "enter Ball FloorBlock", "wait 0.6");
 		Assert.Equal(2, Pos("FloorBlock").y, 3);
-		p.Do("wait 1");
+		Host.Run(1);
 		Assert.Equal(0, Pos("FloorBlock").y, 3);
 	}
 
-	// A flash lights up when the ball (the top flash: the walls' igniter) passes, then fades out.
 	[Theory]
-	[InlineData(typeof(WallsFlashScript), "Ball", 70 / 255f, 0.2f)]
-	[InlineData(typeof(FloorFlashScript), "Ball", 47.5f / 255f, 0.2f)]
-	[InlineData(typeof(WallsTopFlashScript), "Igniter", 0.1f, 0.5f)]
-	public void WallsAndFloorFlashLightUpAndFade(Type kind, string by, float peak, float rise)
+	[InlineData("TurnTable", 1)]
+	[InlineData("TurnTableBack", -1)]
+	public void RotateObjectSpinsAroundTheUpAxis(string table, int sign)
 	{
-		Play p = Level("s_qualitySettings=4");
-		GameObject flash = Box("Flash", -12, 1, 0);
-		Renderer r = flash.GetComponent<Renderer>();
-		r.material.color = new Color(1, 1, 1, 0);
-		flash.AddComponent(kind);
-		Box("Igniter", -12, 2, 0, "wallsTopFlashIgniter");
-		p.Do("wait 0.1", "enter " + by + " Flash", "wait " + (rise + 0.03f));
-		Assert.InRange(r.material.color.a, peak - 0.01f, peak);
-		Assert.True(r.enabled);
-		p.Do("wait 4.5");
-		Assert.Equal(0, r.material.color.a);
-	}
-
-	[Theory]
-	[InlineData(0, 1)]
-	[InlineData(1, -1)]
-	public void RotateObjectSpinsAroundTheUpAxis(int direction, int sign)
-	{
-		Play p = Level();
-		GameObject spinner = Make("Spinner", 0, 0.5f, 20);
-		spinner.AddComponent<Rigidbody>();
-		RotateObject rotate = spinner.AddComponent<RotateObject>();
-		rotate.speed = 2;
-		rotate.direction = direction;
-		p.Do("wait 0.1");
-		float y = spinner.transform.eulerAngles.y;
+		Play p = Level(26).Do("wait 0.1");
+		float y = Host.FindAny(table).transform.eulerAngles.y;
 		p.Do("wait 0.5");
-		Assert.InRange(sign * ((spinner.transform.eulerAngles.y - y + 540) % 360 - 180), 45, 55);
+		Assert.InRange(sign * ((Host.FindAny(table).transform.eulerAngles.y - y + 540) % 360 - 180), 45, 55);
 	}
 
 	// A belt piece runs along the floor and turns down under it at either end.
 	[Fact]
 	public void MoveOnGamefloorBeltRunsAndTurnsUnderAtTheEnd()
 	{
-		Play p = Level();
-		Make("BeltPiece", 0, 0.5f, 20).AddComponent<MoveOnGamefloorBelt>();
-		p.Do("wait 0.1");
+		Play p = Level(26).Do("wait 0.1");
 		float x = Pos("BeltPiece").x;
 		p.Do("wait 0.5");
 		Assert.InRange(Pos("BeltPiece").x - x, 2.6f, 2.9f);
 		Assert.Equal(0.5f, Pos("BeltPiece").y, 3);
-		p.Do("move BeltPiece 15 0.5 20", "wait 0.3");
+		p.Do("move BeltPiece 15 0.5 -3", "wait 0.3");
 		Assert.True(Pos("BeltPiece").y < 0);
 	}
 
 	[Fact]
 	public void IgnoreWallCollisionLetsTheObjectPassTheWalls()
 	{
-		Play p = Level();
-		GameObject crate = Box("Crate", 5, 0.5f, 10);
-		crate.AddComponent<Rigidbody>();
-		crate.AddComponent<IgnoreWallCollisionScript>();
-		Box("BeltFloor", 5, 0, 10, "conveyorBelt");
-		p.Do("wait 0.1", "hit Crate wallLeft", "hit Crate Floor", "hit Crate BeltFloor");
-		Assert.True(Physics.GetIgnoreCollision(crate.GetComponent<Collider>(), p.Get<Collider>("wallLeft")));
-		Assert.False(Physics.GetIgnoreCollision(crate.GetComponent<Collider>(), p.Get<Collider>("Floor")));
-		Assert.Equal(RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation, crate.GetComponent<Rigidbody>().constraints);
+		Play p = Level(26).Do("wait 0.1", "hit Crate wallLeft", "hit Crate Floor", "hit Crate BeltFloor");
+		Collider crate = p.Get<Collider>("Crate");
+		Assert.True(Physics.GetIgnoreCollision(crate, p.Get<Collider>("wallLeft")));
+		Assert.False(Physics.GetIgnoreCollision(crate, p.Get<Collider>("Floor")));
+		Assert.Equal(RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation, p.Get<Rigidbody>("Crate").constraints);
 	}
 
 	[Fact]
 	public void JointOnCollisionFixesTheObjectToTheFirstRotatingFloorItHits()
 	{
-		Play p = Level();
-		GameObject crate = Box("Crate", 0, 0.5f, 20);
-		crate.AddComponent<Rigidbody>();
-		crate.AddComponent<JointOnCollisionScript>();
-		Rigidbody table = Box("TurnTable", 0, 0, 20, "rotatingFloor").AddComponent<Rigidbody>();
-		p.Do("wait 0.1", "hit Crate Floor");
-		Assert.DoesNotContain("FixedJoint", p.Look("Crate"));
-		p.Do("hit Crate TurnTable", "hit Crate wallLeft");
+		Play p = Level(26).Do("wait 0.1", "hit JointCrate Floor");
+		Assert.DoesNotContain("FixedJoint", p.Look("JointCrate"));
+		p.Do("hit JointCrate TurnTable", "hit JointCrate wallLeft");
+		GameObject crate = Host.FindAny("JointCrate");
 		Assert.Single(crate.GetComponents<FixedJoint>());
-		Assert.Same(table, crate.GetComponent<FixedJoint>().connectedBody);
+		Assert.Same(p.Get<Rigidbody>("TurnTable"), crate.GetComponent<FixedJoint>().connectedBody);
+	}
+
+	// ---- The level environment on every level ----
+
+	// A flash lights up when the ball (the top flash: the walls' igniter) passes, then fades out.
+	[Theory]
+	[InlineData("wallLeft/wallFlash", "Ball", 70 / 255f, 0.2f)]
+	[InlineData("Floor/floorFlash", "Ball", 47.5f / 255f, 0.2f)]
+	[InlineData("wallTop/wallTopFlash", "wallsTopFlashIgniter", 0.1f, 0.5f)]
+	public void WallsAndFloorFlashLightUpAndFade(string flash, string by, float peak, float rise)
+	{
+		Play p = Level(5, "s_qualitySettings=4").Do("wait 0.1", "enter " + by + " " + flash, "wait " + (rise + 0.03f));
+		Renderer r = p.Get<Renderer>(flash);
+		Assert.InRange(r.material.color.a, peak - 0.01f, peak);
+		Assert.True(r.enabled);
+		p.Do("wait 4.5");
+		Assert.Equal(0, r.material.color.a);
 	}
 }

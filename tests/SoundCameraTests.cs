@@ -182,22 +182,12 @@ public class SoundCameraTests
 		Assert.DoesNotContain("bonusElektro", Sfx(p).Replace("bonusElektroSpark", ""));
 	}
 
-	// Moving walls report their speed each physics step; the loop plays at the loudest of the frame and stops when all stand.
+	// A hit that only damages a block sounds the block's own hit sound.
 	[Fact]
-	public void WallMoveVolumeIsTheLoudestOfTheFrame()
+	public void AHitThatDamagesABlockSoundsItsHitSound()
 	{
-		Play p = new Play("m_levelToLoad=3").ToGameplay().Do("wait 1");
-		Obj("WallA", typeof(MovableObjectSoundUpdater));
-		Obj("WallB", typeof(MovableObjectSoundUpdater));
-		AudioSource loop = p.Get<AudioSource>("DropperMove");
-		p.Do("wait 0.1", "move WallA 0 0 0.1", "move WallB 0 0 0.06", "wait 0.01");
-		Assert.Equal(0.5f, loop.volume, 3);
-		p.Do("wait 0.1");
-		Assert.False(loop.isPlaying);
-		p.Do("move WallB 0 0 0.12", "wait 0.01");
-		Assert.Equal(0.3f, loop.volume, 3);
-		p.Do("move WallA 0 0 3", "wait 0.01");
-		Assert.Equal(1f, loop.volume, 3);
+		Play p = Launched(3).Do("hit Ball Block6");
+		Assert.True(p.Get<AudioSource>("Block6").isPlaying);
 	}
 
 	// ---- camera and light
