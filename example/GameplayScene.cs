@@ -46,13 +46,16 @@ public static class GameplayScene
 		padControl.m_movementRangeX = 10;
 		GameObject padTrigger = Box("pad_", pad, Vector3.zero, new Vector3(4, 1, 1), "pad_", true);
 		padControl.m_padTypeObjects = new[] { Art("PadNormal", padTrigger), Art("PadWide", padTrigger), Art("PadSmall", padTrigger) };
+		// Each pad object's collider is the width the bounce angle follows while it is the active one (PadControl.SetCurrentPadObject).
+		foreach (GameObject padType in padControl.m_padTypeObjects)
+			padType.AddComponent<BoxCollider>().size = new Vector3(4, 1, 1);
 		padControl.m_padTypeObjects[1].transform.localScale = new Vector3(1.5f, 1, 1);
 		padControl.m_padTypeObjects[1].SetActive(false);
 		padControl.m_padTypeObjects[2].transform.localScale = new Vector3(0.6f, 1, 1);
 		padControl.m_padTypeObjects[2].SetActive(false);
 		padControl.m_padChargedFX = Fx("PadChargedFX", padTrigger, typeof(ParticleSystem));
 		PadCollisionManager padCollisions = padTrigger.AddComponent<PadCollisionManager>();
-		padCollisions.m_actualCollider = padTrigger.GetComponent<BoxCollider>();
+		padCollisions.m_actualCollider = padControl.m_padTypeObjects[0].GetComponent<BoxCollider>();
 		padCollisions.m_bonusCatchedFX = Fx("BonusCatchedFX", padTrigger, typeof(ParticleEmitter));
 		padCollisions.m_extraLifeCatchedFX = Fx("ExtraLifeCatchedFX", padTrigger, typeof(ParticleSystem));
 

@@ -348,4 +348,34 @@ public class BonusTests
 		Assert.True(Active(p, type));
 		Assert.Equal(type == 8, Shown(p, "FrogCamera"));
 	}
+
+	// A force added to a multi-ball clone acts in the physics step after its Start, so the clones move off at the ball speed.
+	[Fact]
+	public void MultiBallClonesMoveOffAtTheBallSpeed()
+	{
+		Play p = Level(6);
+		float speed = Velocity().magnitude;
+		Catch(p, "multi2", 0);
+		p.Do("wait 0.1");
+		Assert.Equal(2, Balls().Length);
+		Assert.All(Balls(), b => Assert.Equal(speed, b.GetComponent<Rigidbody>().velocity.magnitude, 0.5));
+	}
+
+	// 40 s without a block hit boosts the helpful pickups (x1.003 a physics step) for the next hit: level 12's multi-ball 2 drops.
+	[Fact]
+	public void LonelyBlocksBoostMakesTheNextHitDropAHelpfulPickup()
+	{
+		Play p = Level(12).Do("wait 40", "hit Ball Block8");
+		Assert.Equal(0, Type(Pickups().Single()));
+	}
+
+	// The wide pad's own width (6) sets the bounce angle: a ball 2.9 right of its centre leaves at 58 degrees, not 87.
+	[Fact]
+	public void WidePadBouncesTheBallByItsOwnWidth()
+	{
+		Play p = Level(5);
+		Catch(p, "bigPad", 6);
+		p.Do("move Ball 2.9 0.5 -7", "enter Ball pad_");
+		Assert.Equal(58, Vector3.Angle(Vector3.forward, Velocity()), 1);
+	}
 }

@@ -88,9 +88,20 @@ public class LevelEndTests
 		Assert.Equal("2", p.Pref("campaingProgress"));
 		Assert.Equal("5", p.Pref("m_lives"));
 		Assert.Equal("0", p.Pref("PreviousLevelHighScore1"));
-		// The record and the saved total are written as the last block reports its destruction, before its points are added.
-		Assert.NotEqual("0", p.Pref("LevelHighScore1"));
-		Assert.Equal(p.Pref("m_points"), p.Pref("LevelHighScore1"));
+		// The record and the saved total count the last block's points.
+		Assert.Equal("190", p.Pref("LevelHighScore1"));
+		Assert.Equal("190", p.Pref("m_points"));
+	}
+
+	// The last block's points count before the level ends: the level select shows them in the record.
+	[Fact]
+	public void LevelSelectRecordCountsTheLastBlocksPoints()
+	{
+		Play p = Level(1).Do("touch Began 600 300", "touch Moved 650 300", "touch Ended 650 300", "wait 1", "touch Began 600 300 2", "wait 1");
+		for (int b = 1; b <= 10; b++)
+			p.Do("hit Ball Block" + b, "hit Ball Block" + b);
+		p.Do("wait 4", "tap LevelMenuButton", "wait 9", "tap LevelSelectButton", "wait 2");
+		Assert.Equal("HS:000190", p.Get<tk2dTextMesh>("LevelButtonA1/highScore").text);
 	}
 
 	[Theory]

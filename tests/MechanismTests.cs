@@ -331,11 +331,11 @@ public class MechanismTests
 		GameObject rig = Make("PistonRig", 0, 0, 0);
 		Box("Piston", 0, 1, 0, null, rig).AddComponent<GiantPistonScript>();
 		Make("PistonSupport", 0, 10, 0, null, rig);
-		p.Do("wait 0.1", "hit Piston Floor");
+		p.Do("wait 0.1", "hit Piston Floor", "wait 0.05");
 		float y = Vel("Block2").y;
-		p.Do("wait 2.5", "hit Piston Floor");
+		p.Do("wait 2.5", "hit Piston Floor", "wait 0.05");
 		Assert.Equal(y, Vel("Block2").y);
-		p.Do("wait 0.6", "hit Piston Floor");
+		p.Do("wait 0.6", "hit Piston Floor", "wait 0.05");
 		Assert.True(Vel("Block2").y > y);
 	}
 

@@ -304,8 +304,6 @@ public class BlockControl : MonoBehaviour {
 			gameObject.GetComponent<Renderer>().enabled = true;
 		}
 		
-		BonusControl.s_helpfullOnHittingLonelyBlocksBonusProbabilityModificator = 1.0f;
-		
 		if(m_blockEnergy <= 0.0f) { 
 			return; 
 		}
@@ -412,6 +410,8 @@ public class BlockControl : MonoBehaviour {
 			s_gameplayManager.GetComponent<BonusControl>().SpawnBonusEventually(transform.position);
 		}
 		
+		BonusControl.s_helpfullOnHittingLonelyBlocksBonusProbabilityModificator = 1.0f;
+		
 		if(m_blockType == blockTypesEnum.BLOCK_TYPE_DESTROYABLE_EXPLODING) {
 			if(m_blockEnergy <= 0.0f)  {
 				CreateExplosion(transform.position, afterBallHit);
@@ -461,12 +461,6 @@ public class BlockControl : MonoBehaviour {
 		m_disableBlockAfterFlash = true;
 		m_hitMaterialActivationTime = Time.time;
 		
-		s_gameplayManager.GetComponent<GameplayManagerScript>().BlockDestroyed(gameObject);
-		
-		if(m_blockType != blockTypesEnum.BLOCK_TYPE_DESTROYABLE_EXPLODING) {
-			s_gameplayManager.GetComponent<SoundsManager>().PlayBlockDestroyedSound(transform.position);
-		}
-		
 		float addPoints = m_initialBlockEnergy;
 		if(addPoints < (1.0f))
 		{
@@ -477,6 +471,12 @@ public class BlockControl : MonoBehaviour {
 		}
 		
 		GameplayManagerScript.mInstance.AddPoints(addPoints);
+		
+		s_gameplayManager.GetComponent<GameplayManagerScript>().BlockDestroyed(gameObject);
+		
+		if(m_blockType != blockTypesEnum.BLOCK_TYPE_DESTROYABLE_EXPLODING) {
+			s_gameplayManager.GetComponent<SoundsManager>().PlayBlockDestroyedSound(transform.position);
+		}
 	}
 	
 	void OnCollisionEnter(Collision collision)

@@ -98,6 +98,7 @@ public static partial class Host {
 			s_fixedTime += Time.fixedDeltaTime;
 			Time.deltaTime = Time.fixedDeltaTime;
 			Message("FixedUpdate");
+			Rigidbody.Step();
 		}
 		Time.deltaTime = dt * Time.timeScale;
 		Message("Update");

@@ -16,6 +16,12 @@ public class Rigidbody : Component {
 	public float mass = 1f;
 	public bool useGravity = true;
 	public RigidbodyConstraints constraints;
+	// Velocity and angular velocity changes added since the last physics step; Host.Frame applies them after FixedUpdate.
+	internal static List<(Rigidbody, Vector3, Vector3)> s_added = new List<(Rigidbody, Vector3, Vector3)>();
+	internal static void Step() {
+		foreach ((Rigidbody r, Vector3 v, Vector3 w) in s_added) if (!r.m_dead) { r.velocity += v; r.angularVelocity += w; }
+		s_added.Clear();
+	}
 	static Vector3 Delta(Vector3 f, float m, ForceMode mode) {
 		switch (mode) {
 			case ForceMode.Force: return f / m * Time.fixedDeltaTime;
@@ -27,9 +33,9 @@ public class Rigidbody : Component {
 		int c = (int)constraints >> shift;
 		return new Vector3((c & 2) != 0 ? 0f : v.x, (c & 4) != 0 ? 0f : v.y, (c & 8) != 0 ? 0f : v.z);
 	}
-	public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity += Free(Delta(force, mass, mode), 0); }
+	public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { s_added.Add((this, Free(Delta(force, mass, mode), 0), Vector3.zero)); }
 	public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
-	public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { angularVelocity += Free(Delta(torque, mass, mode), 3); }
+	public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { s_added.Add((this, Vector3.zero, Free(Delta(torque, mass, mode), 3))); }
 	public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddTorque(new Vector3(x, y, z), mode); }
 	public void AddExplosionForce(float force, Vector3 position, float radius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force) {
 		Vector3 d = transform.position - (position - Vector3.up * upwardsModifier);
@@ -96,7 +102,7 @@ public struct RaycastHit {
 public static class Physics {
 	static HashSet<(Collider, Collider)> s_ignored = new HashSet<(Collider, Collider)>();
 	public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-	internal static void Reset() { s_ignored.Clear(); gravity = new Vector3(0f, -9.81f, 0f); }
+	internal static void Reset() { s_ignored.Clear(); Rigidbody.s_added.Clear(); gravity = new Vector3(0f, -9.81f, 0f); }
 	internal static IEnumerable<Collider> Live() {
 		foreach (GameObject go in Host.LiveObjects)
 			if (go != null && go.activeInHierarchy)

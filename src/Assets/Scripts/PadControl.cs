@@ -81,6 +81,7 @@ public class PadControl : MonoBehaviour
 		{
 			m_padTypeObjects[i].SetActive(i == p_padType);
 		}
+		GetComponentInChildren<PadCollisionManager>().m_actualCollider = m_padTypeObjects[p_padType].GetComponent<Collider>();
 	}
 
 	public void ColorTo(Color p_color)
