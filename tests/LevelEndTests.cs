@@ -88,9 +88,9 @@ public class LevelEndTests
 		Assert.Equal("2", p.Pref("campaingProgress"));
 		Assert.Equal("5", p.Pref("m_lives"));
 		Assert.Equal("0", p.Pref("PreviousLevelHighScore1"));
-		// The record and the saved total are written as the last block reports its destruction, before its points are added.
-		Assert.NotEqual("0", p.Pref("LevelHighScore1"));
-		Assert.Equal(p.Pref("m_points"), p.Pref("LevelHighScore1"));
+		// The record and the saved total count the last block's points.
+		Assert.Equal("190", p.Pref("LevelHighScore1"));
+		Assert.Equal("190", p.Pref("m_points"));
 	}
 
 	[Theory]
