@@ -133,6 +133,8 @@ public class BonusTests
 		GameObject[] inPlay = Balls();
 		Assert.Equal(balls, inPlay.Length);
 		Assert.All(inPlay, b => Assert.Equal(type == 13 ? 0.5f : 1f, b.transform.localScale.x));
+		// The force added to each clone acts in the physics step after its Start, so the clones move off at the first ball's speed.
+		Assert.All(inPlay, b => Assert.Equal(Velocity().magnitude, b.GetComponent<Rigidbody>().velocity.magnitude, 0.5));
 		foreach (GameObject ball in inPlay.Skip(2))
 			ball.transform.position = new Vector3(0, 0.5f, -16);
 		p.Do("wait 0.2");
@@ -347,18 +349,6 @@ public class BonusTests
 		p.Do("wait 0.1");
 		Assert.True(Active(p, type));
 		Assert.Equal(type == 8, Shown(p, "FrogCamera"));
-	}
-
-	// A force added to a multi-ball clone acts in the physics step after its Start, so the clones move off at the ball speed.
-	[Fact]
-	public void MultiBallClonesMoveOffAtTheBallSpeed()
-	{
-		Play p = Level(6);
-		float speed = Velocity().magnitude;
-		Catch(p, "multi2", 0);
-		p.Do("wait 0.1");
-		Assert.Equal(2, Balls().Length);
-		Assert.All(Balls(), b => Assert.Equal(speed, b.GetComponent<Rigidbody>().velocity.magnitude, 0.5));
 	}
 
 	// 40 s without a block hit boosts the helpful pickups (x1.003 a physics step) for the next hit: level 12's multi-ball 2 drops.
