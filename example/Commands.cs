@@ -47,9 +47,9 @@ public class Commands
 			Host.Frame();
 			break;
 		case "screen": Host.SetScreen(int.Parse(a[1]), int.Parse(a[2])); break;
-		case "hit": Host.Hit(Find(a[1]), Find(a[2])); break;
-		case "enter": Host.Enter(Find(a[1]), Find(a[2])); break;
-		case "exit": Host.Exit(Find(a[1]), Find(a[2])); break;
+		case "hit": Contact(a, Host.Hit(Find(a[1]), Find(a[2]))); break;
+		case "enter": Contact(a, Host.Enter(Find(a[1]), Find(a[2]))); break;
+		case "exit": Contact(a, Host.Exit(Find(a[1]), Find(a[2]))); break;
 		case "move": Find(a[1]).transform.position = new Vector3(F(a[2]), F(a[3]), F(a[4])); break;
 		case "pause": Host.ApplicationPause(bool.Parse(a[1])); break;
 		case "alert": EtceteraAndroidManager.AnswerAlert(a[1]); break;
@@ -73,6 +73,12 @@ public class Commands
 		if (go == null)
 			throw new ArgumentException("no object named " + name);
 		return go;
+	}
+
+	private void Contact(string[] a, bool delivered)
+	{
+		if (!delivered)
+			m_out.WriteLine("no contact between " + a[1] + " and " + a[2] + " (inactive, no enabled collider, or ignoring each other)");
 	}
 
 	private void Send(string name, Func<UIButton, string> method)
@@ -142,6 +148,8 @@ public class Commands
 		}
 		if (iTween.CameraFadeAmount > 0)
 			m_out.WriteLine("  camera fade: " + iTween.CameraFadeAmount.ToString("0.00", CultureInfo.InvariantCulture));
+		if (Physics.gravity != new Vector3(0f, -9.81f, 0f))
+			m_out.WriteLine("  gravity: " + Physics.gravity);
 		if (EtceteraAndroid.OpenAlertTitle != null)
 			m_out.WriteLine("  alert: " + EtceteraAndroid.OpenAlertTitle);
 	}
@@ -160,11 +168,12 @@ public class Commands
 	{
 		GameObject go = Find(name);
 		Transform t = go.transform;
-		m_out.WriteLine(go.name + (go.activeInHierarchy ? " active" : " inactive") + " position " + t.position + " scale " + t.localScale);
+		m_out.WriteLine(go.name + (go.activeInHierarchy ? " active" : " inactive") + " position " + t.position + " rotation " + t.eulerAngles + " scale " + t.localScale);
 		foreach (Component c in go.GetComponents<Component>())
 			m_out.WriteLine("  " + c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : "")
 				+ (c is Rigidbody ? " velocity " + ((Rigidbody)c).velocity : "")
 				+ (c is Renderer && ((Renderer)c).sharedMaterial != null ? " material " + ((Renderer)c).sharedMaterial.name + " alpha " + ((Renderer)c).sharedMaterial.color.a : "")
+				+ (c is Light ? " intensity " + ((Light)c).intensity : "")
 				+ (c is AudioSource ? (((AudioSource)c).isPlaying ? " playing" : " stopped") + " volume " + ((AudioSource)c).volume : ""));
 	}
 }

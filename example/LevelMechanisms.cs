@@ -170,8 +170,8 @@ public static class LevelMechanisms
 		changer.m_changeAllBlocks = parent == null && block == null;
 		changer.m_targetBlocksParent = parent;
 		changer.m_targetBlock = block;
-		Zone("ZoneConcrete" + what, x, Act(A.InitObjectsDefaultAction, changer.gameObject));
-		Zone("ZoneConcrete" + what + "End", x + 3, Act(A.FinishObjectsDefaultAction, changer.gameObject));
+		Zone("ZoneConcrete" + what, x, Act(A.InitObjectsDefaultAction, changer.gameObject, once: false));
+		Zone("ZoneConcrete" + what + "End", x + 3, Act(A.FinishObjectsDefaultAction, changer.gameObject, once: false));
 	}
 
 	// Level 20: a bouncy side piece, emergency lights with two beacons, and a pusher that goes out and back.

@@ -166,6 +166,17 @@ public class GameplayTests
 		Assert.Contains("Block6 inactive", play.Look("Block6"));
 	}
 
+	// A contact with an object that has no collider (the pad's trigger is pad_) is not delivered; the next contact still is.
+	[Fact]
+	public void AContactWithAColliderlessObjectIsRefusedAndTheGameGoesOn()
+	{
+		Play play = Level(3).Do("touch Began 640 300 2", "wait 0.1");
+		float energy = play.Get<BlockControl>("Block6").m_blockEnergy;
+		play.Do("enter Pad Floor/floorFlash", "hit Ball Block6");
+		Assert.Contains("no contact between Pad and Floor/floorFlash", play.Output.ToString());
+		Assert.Equal(energy - 1, play.Get<BlockControl>("Block6").m_blockEnergy);
+	}
+
 	[Fact]
 	public void PointsAreEnergyTimesMultiplierTimesTen()
 	{

@@ -267,14 +267,14 @@ public class MechanismTests
 		Assert.True(flash.material.color.a < lit / 2);
 	}
 
-	// All the level's blocks, the blocks under a parent, or one block change to concrete, and back when finished.
+	// All the level's blocks, the blocks under a parent, or one block change to concrete, and back when finished (also after the end zone came first).
 	[Theory]
 	[InlineData("All", true, true)]
 	[InlineData("Row1", true, false)]
 	[InlineData("Block3", false, false)]
 	public void BlocksTypeChangerChangesBlocksAndBack(string changer, bool row1Changes, bool row2Changes)
 	{
-		Play p = Launched(19).Do("enter Ball ZoneConcrete" + changer, "wait 0.6");
+		Play p = Launched(19).Do("enter Ball ZoneConcrete" + changer + "End", "wait 0.6", "enter Ball ZoneConcrete" + changer, "wait 0.6");
 		Func<string, bool> concrete = n => p.Get<BlockControl>(n).GetBlockType() == BlockControl.blockTypesEnum.BLOCK_TYPE_CONCRETE;
 		Assert.True(concrete("Block3"));
 		Assert.Equal(row1Changes, concrete("Block1"));

@@ -5,16 +5,16 @@ public static partial class Host {
 	static bool Touching(GameObject a, GameObject b, out Collider ca, out Collider cb) {
 		ca = a != null ? a.GetComponent<Collider>() : null; cb = b != null ? b.GetComponent<Collider>() : null;
 		if (a == null || b == null || !a.activeInHierarchy || !b.activeInHierarchy) return false;
-		if (ca != null && !ca.enabled || cb != null && !cb.enabled) return false;
-		return ca == null || cb == null || !Physics.GetIgnoreCollision(ca, cb);
+		return ca != null && cb != null && ca.enabled && cb.enabled && !Physics.GetIgnoreCollision(ca, cb);
 	}
 	static Rigidbody BodyOf(GameObject g, Collider c) { return c != null ? c.attachedRigidbody : g.GetComponent<Rigidbody>(); }
 	static Collision Describe(GameObject other, Collider oc, Rigidbody orb, Vector3 rel, Vector3 p, Vector3 n) {
 		return new Collision { gameObject = other, collider = oc, rigidbody = orb, relativeVelocity = rel, contacts = new[] { new ContactPoint { point = p, normal = n } } };
 	}
-	public static void Hit(GameObject a, GameObject b) {
+	// A contact is delivered only between two active objects with enabled colliders that do not ignore each other; false when it is not.
+	public static bool Hit(GameObject a, GameObject b) {
 		Collider ca, cb;
-		if (!Touching(a, b, out ca, out cb)) return;
+		if (!Touching(a, b, out ca, out cb)) return false;
 		Rigidbody ra = BodyOf(a, ca), rb = BodyOf(b, cb);
 		Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
 		Vector3 pa = a.transform.position, pb = b.transform.position;
@@ -23,14 +23,16 @@ public static partial class Host {
 		Collision forA = Describe(b, cb, rb, vb - va, p, n), forB = Describe(a, ca, ra, va - vb, p, -n);
 		a.SendMessage("OnCollisionEnter", forA, SendMessageOptions.DontRequireReceiver);
 		if (b != null && b.activeInHierarchy) b.SendMessage("OnCollisionEnter", forB, SendMessageOptions.DontRequireReceiver);
+		return true;
 	}
-	static void Trigger(string message, GameObject a, GameObject b) {
+	static bool Trigger(string message, GameObject a, GameObject b) {
 		Collider ca, cb;
-		if (!Touching(a, b, out ca, out cb)) return;
+		if (!Touching(a, b, out ca, out cb)) return false;
 		a.SendMessage(message, cb, SendMessageOptions.DontRequireReceiver);
 		if (b != null && b.activeInHierarchy) b.SendMessage(message, ca, SendMessageOptions.DontRequireReceiver);
+		return true;
 	}
-	public static void Enter(GameObject a, GameObject b) { Trigger("OnTriggerEnter", a, b); }
-	public static void Exit(GameObject a, GameObject b) { Trigger("OnTriggerExit", a, b); }
+	public static bool Enter(GameObject a, GameObject b) { return Trigger("OnTriggerEnter", a, b); }
+	public static bool Exit(GameObject a, GameObject b) { return Trigger("OnTriggerExit", a, b); }
 }
 }
