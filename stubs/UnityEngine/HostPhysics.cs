@@ -7,7 +7,6 @@ public static partial class Host {
 		if (a == null || b == null || !a.activeInHierarchy || !b.activeInHierarchy) return false;
 		return ca != null && cb != null && ca.enabled && cb.enabled && !Physics.GetIgnoreCollision(ca, cb);
 	}
-	static Rigidbody BodyOf(GameObject g, Collider c) { return c != null ? c.attachedRigidbody : g.GetComponent<Rigidbody>(); }
 	static Collision Describe(GameObject other, Collider oc, Rigidbody orb, Vector3 rel, Vector3 p, Vector3 n) {
 		return new Collision { gameObject = other, collider = oc, rigidbody = orb, relativeVelocity = rel, contacts = new[] { new ContactPoint { point = p, normal = n } } };
 	}
@@ -15,10 +14,10 @@ public static partial class Host {
 	public static bool Hit(GameObject a, GameObject b) {
 		Collider ca, cb;
 		if (!Touching(a, b, out ca, out cb)) return false;
-		Rigidbody ra = BodyOf(a, ca), rb = BodyOf(b, cb);
+		Rigidbody ra = ca.attachedRigidbody, rb = cb.attachedRigidbody;
 		Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
 		Vector3 pa = a.transform.position, pb = b.transform.position;
-		Vector3 p = cb != null ? cb.ClosestPointOnBounds(pa) : (pa + pb) * 0.5f, n = (pa - p).normalized;
+		Vector3 p = cb.ClosestPointOnBounds(pa), n = (pa - p).normalized;
 		if (n == Vector3.zero) n = (pa - pb).normalized;
 		Collision forA = Describe(b, cb, rb, vb - va, p, n), forB = Describe(a, ca, ra, va - vb, p, -n);
 		a.SendMessage("OnCollisionEnter", forA, SendMessageOptions.DontRequireReceiver);
