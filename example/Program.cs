@@ -9,7 +9,7 @@ public static class Program
 	{
 		Host.PrefsPath = Environment.GetEnvironmentVariable("GAME_PREFS")
 			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".brickbreaker", "playerprefs.txt");
-		Directory.CreateDirectory(Path.GetDirectoryName(Host.PrefsPath));
+		Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(Host.PrefsPath)));
 		Commands commands = new Commands(Console.Out);
 		commands.Start();
 		string line;

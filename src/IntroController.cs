@@ -7,6 +7,7 @@ public class IntroController : MonoBehaviour {
 	
 	private int m_disableInitialFadeCounter;
 	private float m_initTime;
+	private bool m_switchStarted;
 
 	// Use this for initialization
 	void Awake () {
@@ -40,8 +41,9 @@ public class IntroController : MonoBehaviour {
 		
 		m_disableInitialFadeCounter ++;
 		
-		if(Time.time-m_initTime > 3)
+		if(Time.time-m_initTime > 3 && !m_switchStarted)
 		{
+			 m_switchStarted = true;
 			 iTween.CameraFadeTo (1, 1f);
 			 StartCoroutine("SwitchSceneAfterDelay");
 		}

@@ -210,6 +210,28 @@ public class MenuTests
 		Assert.Equal("1", play.Pref("s_musicEnabled"));
 	}
 
+	// The start keeps the prefs in the file that GAME_PREFS names, a bare file name too.
+	[Fact]
+	public void TheStartWritesThePrefsToTheFileThatGamePrefsNames()
+	{
+		string cwd = System.IO.Directory.GetCurrentDirectory(), dir = System.IO.Directory.CreateTempSubdirectory().FullName;
+		new Play();
+		try
+		{
+			System.IO.Directory.SetCurrentDirectory(dir);
+			System.Environment.SetEnvironmentVariable("GAME_PREFS", "prefs.txt");
+			System.Console.SetIn(new System.IO.StringReader("wait 11\ntap MoreButton\nwait 1\ntap OptionsButton\nwait 1\ntap MusicButton"));
+			Program.Main();
+		}
+		finally
+		{
+			System.IO.Directory.SetCurrentDirectory(cwd);
+			System.Environment.SetEnvironmentVariable("GAME_PREFS", null);
+			Host.PrefsPath = null;
+		}
+		Assert.Contains("s_musicEnabled\tint\t0", System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "prefs.txt")));
+	}
+
 	static readonly string[] s_kept = { "m_moreMultiballsFeaturePurchased", "m_moreMultiballsFeatureActive", "m_moreElectricballFeaturePurchased",
 		"m_moreElectricballFeatureActive", "m_longerMagnetFeaturePurchased", "m_longerMagnetActive", "m_bigPaddlePurchased", "m_bigPaddleActive",
 		"m_noSmallBallsPurchased", "m_noSmallBallsActive", "m_noGluePurchased", "m_noGlueActive", "adsDisabled" };

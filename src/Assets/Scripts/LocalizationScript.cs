@@ -44,7 +44,7 @@ public class LocalizationScript : MonoBehaviour
 		{
 			if (instance == null)
 			{
-				LocalizationScript c = new LocalizationScript();
+				new GameObject("LocalizationScript").AddComponent<LocalizationScript>();
 			}
 			return instance; 
 		} 

@@ -6,7 +6,7 @@ public class LocalizeSprite : MonoBehaviour
 		
 	void Start () 
 	{
-		if (LocalizationScript.Instance.GetLanguage() != LocalizationScript.Language.ENGLISH)
+		if (m_disableOnOtherThanEnglish && LocalizationScript.Instance.GetLanguage() != LocalizationScript.Language.ENGLISH)
 		{
 			gameObject.SetActive(false);
 		}

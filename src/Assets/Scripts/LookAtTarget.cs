@@ -8,12 +8,15 @@ public class LookAtTarget : MonoBehaviour {
 	
 	void Start()
 	{
-		m_realTarget = m_target;
+		m_realTarget = new GameObject("LookAtTargetSmoothed").transform;
+		m_realTarget.position = m_target.position;
 		m_lookAt = true;
 	}
 	
 	void Update()
 	{
+		if (!m_lookAt)
+			return;
 		m_realTarget.position = Vector3.Lerp(m_realTarget.position, m_target.position, Time.deltaTime*10f);
 		Camera.main.transform.LookAt(m_realTarget);
 	}

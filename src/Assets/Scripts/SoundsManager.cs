@@ -265,7 +265,8 @@ public class SoundsManager : MonoBehaviour {
 			}
 		}
 		
-		m_currentMusicTrack.GetComponent<AudioSource>().volume = 1.0f;
+		if(m_currentMusicTrack != null)
+			m_currentMusicTrack.GetComponent<AudioSource>().volume = 1.0f;
 	}
 	
 	public bool IsMusicPlaying() {
@@ -306,7 +307,7 @@ public class SoundsManager : MonoBehaviour {
 		}
 		
 		
-		if(m_currentMusicTrack.GetComponent<AudioSource>().volume == 1.0f) {
+		if(m_currentMusicTrack.GetComponent<AudioSource>().volume == 1.0f || m_bringMusicFromBackground) {
 			m_bringMusicFromBackground = false;
 			m_putMusicToBackground = true;
 			m_putMusicToBackgroundStartTime = Time.realtimeSinceStartup;

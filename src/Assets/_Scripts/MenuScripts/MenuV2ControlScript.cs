@@ -610,7 +610,7 @@ public class MenuV2ControlScript : MonoBehaviour
     void alertButtonClickedEvent( string positiveButton )
     {
         // Quit the app
-        if ( positiveButton.Equals( "yes" ) )
+        if ( positiveButton.Equals( LocalizationScript.Instance.GetLocalizedText("yes") ) )
         Application.Quit();
 
         m_quitingDialogActive = false;
