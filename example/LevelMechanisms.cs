@@ -80,26 +80,29 @@ public static class LevelMechanisms
 		Zone("ZoneDrift", 8, drift);
 	}
 
-	// Level 15: a trigger with a delay before it fires again, a slow move, two timers (one firing at once), an obstacle started and stopped.
+	// Level 15: a trigger with a delay before it fires again, a slow move, three timers (one firing at once, one with a delay of 2 s
+	// before it fires again), an obstacle started and stopped.
 	static void ActionRules()
 	{
 		Zone("ZoneStep", -10, Act(A.MoveObjectBy, Make("Stepper", null, -8, 0.5f, 15), z: 1, once: false, time: 0.1f)).trigger.m_delayBeforeNextTriggerPossible = 2;
 		Zone("ZoneSlowCrate", -6, Act(A.MoveObjectBy, Make("SlowCrate", null, -4, 0.5f, 15), z: 2, once: false, time: 1));
 		Script("EverySecond", T.OnTimePassed, 1, null, Act(A.MoveObjectBy, Make("TimerCrate", null, 0, 0.5f, 15), z: 1, once: false, time: 0.1f));
 		Script("EverySecondAtOnce", T.OnTimePassed, 1, null, Act(A.MoveObjectBy, Make("TimerCrateNow", null, 4, 0.5f, 15), z: 1, once: false, time: 0.1f)).trigger.m_startImmediate = true;
+		Script("EverySecondAtMostEveryTwo", T.OnTimePassed, 1, null, Act(A.MoveObjectBy, Make("TimerCrateDelayed", null, 2, 0.5f, 15), z: 1, once: false, time: 0.1f)).trigger.m_delayBeforeNextTriggerPossible = 2;
 		GameObject obstacle = Box("Obstacle", null, 8, 0.5f, 16);
 		obstacle.AddComponent<MovingObstacleScript>().m_enabled = false;
 		Zone("ZoneObstacleGo", 6, Act(A.InitObjectsDefaultAction, obstacle, once: false));
 		Zone("ZoneObstacleStop", 10, Act(A.FinishObjectsDefaultAction, obstacle, once: false));
 	}
 
-	// Level 17: a one-way teleport for the ball (IN to OUT), a two-way one, and a portal pair that carries blocks across.
+	// Level 17: a one-way teleport for the ball (IN to OUT) that a zone switches off, a two-way one, and a portal pair that carries blocks across.
 	static void Teleports()
 	{
 		GameObject teleport = Make("Teleport", null, 0, 0.5f, 0);
 		Box("TeleportIN", teleport, -10, 0.5f, -2);
 		Box("TeleportOUT", teleport, 10, 0.5f, 2);
 		teleport.AddComponent<TeleportScript>();
+		Zone("ZoneTeleportOff", 0, Act(A.FinishObjectsDefaultAction, teleport));
 		GameObject warp = Make("Warp", null, 0, 0.5f, 15);
 		Box("WarpA", warp, -10, 0.5f, 15);
 		Box("WarpB", warp, 10, 0.5f, 15);
@@ -222,11 +225,12 @@ public static class LevelMechanisms
 		Zone("ZoneObstaclesGo", 4, Act(A.InitObjectsDefaultAction, alongX.gameObject, once: false), Act(A.InitObjectsDefaultAction, alongZ.gameObject, once: false));
 	}
 
-	// Level 24: a mirrored copy of the pad across the level, removed in the zone.
+	// Level 24: a mirrored copy of the pad across the level, made again by one zone (the cloner started) and removed in another.
 	static void PadCloner()
 	{
 		GameObject cloner = Make("PadCloner", null, 0, 0, 17);
 		cloner.AddComponent<PadClonerScript>();
+		Zone("ZoneClonerOn", 4, Act(A.InitObjectsDefaultAction, cloner, once: false));
 		Zone("ZoneClonerOff", 0, Act(A.FinishObjectsDefaultAction, cloner));
 	}
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class LevelControl : MonoBehaviour {
 
@@ -129,25 +130,25 @@ public class LevelControl : MonoBehaviour {
         {
             if (m_levelNameInSceneView.CompareTo(levelConfiguration.GetValue("levels>0>level>" + k + ">levelNameInSceneView>0>_text")) == 0)
             {
-                CameraSetup.s_globalCameraGroupPosition_rotationVertical = new Vector3(	float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings>0>xPosisionShift>0>_text")),
-                                                                                        float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings>0>yPosisionShift>0>_text")),
-                                                                                        float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings>0>zPosisionShift>0>_text")));
+                CameraSetup.s_globalCameraGroupPosition_rotationVertical = new Vector3(	float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings>0>xPosisionShift>0>_text"), CultureInfo.InvariantCulture),
+                                                                                        float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings>0>yPosisionShift>0>_text"), CultureInfo.InvariantCulture),
+                                                                                        float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings>0>zPosisionShift>0>_text"), CultureInfo.InvariantCulture));
 
-                CameraSetup.s_globalCameraGroupRotation_rotationVertical = new Vector3(    float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings>0>xRotationShift>0>_text")),
-                                                                                        float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings>0>yRotationShift>0>_text")),
-                                                                                        float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings>0>zRotationShift>0>_text")));
+                CameraSetup.s_globalCameraGroupRotation_rotationVertical = new Vector3(    float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings>0>xRotationShift>0>_text"), CultureInfo.InvariantCulture),
+                                                                                        float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings>0>yRotationShift>0>_text"), CultureInfo.InvariantCulture),
+                                                                                        float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings>0>zRotationShift>0>_text"), CultureInfo.InvariantCulture));
 
                 CameraSetup.s_globalCameraGroupPosition_rotationHorizontal = CameraSetup.s_globalCameraGroupPosition_rotationVertical;
                 CameraSetup.s_globalCameraGroupRotation_rotationHorizontal = CameraSetup.s_globalCameraGroupRotation_rotationVertical;
 
                 if (levelConfiguration.GetNode("levels>0>level>" + k + ">cameraSettings_HorizSpecial>0") != null)
                 {
-                    CameraSetup.s_globalCameraGroupPosition_rotationHorizontal = new Vector3(float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings_HorizSpecial>0>xPosisionShift>0>_text")),
-                                                                                            float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings_HorizSpecial>0>yPosisionShift>0>_text")),
-                                                                                            float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings_HorizSpecial>0>zPosisionShift>0>_text")));
-                    CameraSetup.s_globalCameraGroupRotation_rotationHorizontal = new Vector3(float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings_HorizSpecial>0>xRotationShift>0>_text")),
-                                                                                            float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings_HorizSpecial>0>yRotationShift>0>_text")),
-                                                                                            float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings_HorizSpecial>0>zRotationShift>0>_text")));
+                    CameraSetup.s_globalCameraGroupPosition_rotationHorizontal = new Vector3(float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings_HorizSpecial>0>xPosisionShift>0>_text"), CultureInfo.InvariantCulture),
+                                                                                            float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings_HorizSpecial>0>yPosisionShift>0>_text"), CultureInfo.InvariantCulture),
+                                                                                            float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings_HorizSpecial>0>zPosisionShift>0>_text"), CultureInfo.InvariantCulture));
+                    CameraSetup.s_globalCameraGroupRotation_rotationHorizontal = new Vector3(float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings_HorizSpecial>0>xRotationShift>0>_text"), CultureInfo.InvariantCulture),
+                                                                                            float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings_HorizSpecial>0>yRotationShift>0>_text"), CultureInfo.InvariantCulture),
+                                                                                            float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraSettings_HorizSpecial>0>zRotationShift>0>_text"), CultureInfo.InvariantCulture));
                 }
 
 
@@ -169,13 +170,13 @@ public class LevelControl : MonoBehaviour {
 
                 if (levelConfiguration.GetNode("levels>0>level>" + k + ">cameraMaxXShift>0") != null)
                 {
-                    Camera.main.transform.parent.GetComponentInChildren<CameraTargetControl>().m_maxSidePosition = float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraMaxXShift>0>_text"));
+                    Camera.main.transform.parent.GetComponentInChildren<CameraTargetControl>().m_maxSidePosition = float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">cameraMaxXShift>0>_text"), CultureInfo.InvariantCulture);
                 }
 
                 s_magnetChargeInitModificator = 1f;
                 if (levelConfiguration.GetNode("levels>0>level>" + k + ">magnetChargeInitModificator>0") != null)
                 {
-                    s_magnetChargeInitModificator = float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">magnetChargeInitModificator>0>_text"));
+                    s_magnetChargeInitModificator = float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">magnetChargeInitModificator>0>_text"), CultureInfo.InvariantCulture);
                 }
 
                 CameraSetup.s_disableBottomFloor = false;
@@ -210,8 +211,8 @@ public class LevelControl : MonoBehaviour {
                     SoundsManager.s_disableBlockFallSound = true;
                 }
 				
-				s_initialBallForce = float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">ballSettings>0>initialForce>0>_text"));
-				s_ballForceIncreasingFactor = float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">ballSettings>0>forceIncreasingFactor>0>_text"));
+				s_initialBallForce = float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">ballSettings>0>initialForce>0>_text"), CultureInfo.InvariantCulture);
+				s_ballForceIncreasingFactor = float.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">ballSettings>0>forceIncreasingFactor>0>_text"), CultureInfo.InvariantCulture);
 
                 int bonusesAvailable = int.Parse(levelConfiguration.GetValue("levels>0>level>" + k + ">bonusSettings>0>numberOfBonusesAvailable>0>_text"));
 
@@ -408,21 +409,21 @@ public class LevelControl : MonoBehaviour {
                 m_currentLevelLayout = (GameObject)Instantiate(child.gameObject);
                 m_currentLevelLayout.transform.parent = m_currentLevelParent.transform;
                 m_currentLevelLayout.SetActive(true);
-                m_currentLevelLayout.name.Replace("(Clone)", string.Empty);
+                m_currentLevelLayout.name = m_currentLevelLayout.name.Replace("(Clone)", string.Empty);
             }
             else if (child.CompareTag("_LevelEnvironment"))
             {
                 m_currentLevelEnvironment = (GameObject)Instantiate(child.gameObject);
                 m_currentLevelEnvironment.transform.parent = m_currentLevelParent.transform;
                 m_currentLevelEnvironment.SetActive(true);
-                m_currentLevelEnvironment.name.Replace("(Clone)", string.Empty);
+                m_currentLevelEnvironment.name = m_currentLevelEnvironment.name.Replace("(Clone)", string.Empty);
             }
             else if (child.CompareTag("_LevelScriptedActions"))
             {
                 m_currentLevelScriptedActions = (GameObject)Instantiate(child.gameObject);
                 m_currentLevelScriptedActions.transform.parent = m_currentLevelParent.transform;
                 m_currentLevelScriptedActions.SetActive(true);
-                m_currentLevelScriptedActions.name.Replace("(Clone)", string.Empty);
+                m_currentLevelScriptedActions.name = m_currentLevelScriptedActions.name.Replace("(Clone)", string.Empty);
             }
         }
 

@@ -50,19 +50,32 @@ public class GameplayTests
 		return play;
 	}
 
+	// On a phone whose locale writes decimals with a comma, the level settings are still read as written.
 	[Fact]
 	public void CampaignStartsAtTheSavedLevelWithItsSettingsThenShowsTheHud()
 	{
-		Play play = new Play("m_levelToLoad=3").ToMenu().Do("tap PlayButton", "wait 1.5");
-		Assert.Equal("LEVEL 3", Line(play.Look(), "LevelNumberLabel"));
-		string hud = play.Do("wait 2.5").Look();
+		System.Globalization.CultureInfo culture = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone(), before = System.Globalization.CultureInfo.CurrentCulture;
+		culture.NumberFormat.NumberDecimalSeparator = ",";
+		culture.NumberFormat.NumberGroupSeparator = ".";
+		System.Globalization.CultureInfo.CurrentCulture = culture;
+		Play play;
+		string label, hud;
+		try
+		{
+			play = new Play("m_levelToLoad=3").ToMenu().Do("tap PlayButton", "wait 1.5");
+			label = Line(play.Look(), "LevelNumberLabel");
+			hud = play.Do("wait 2.5").Look();
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = before; }
+		Assert.Equal("LEVEL 3", label);
+		Assert.Equal(0.00004f, LevelControl.s_ballForceIncreasingFactor);
 		Assert.Null(Line(hud, "LevelNumberLabel"));
 		Assert.Equal("00000000", Line(hud, "ScoreLabel"));
 		Assert.Equal("x1", Line(hud, "MultiplierLabel"));
 		Assert.Equal(4, Lives(hud));
 		// Level03's camera shift, its layout under CurrentLevelLayout, its bonus list and its ball force.
 		Assert.Equal(new Vector3(0, 1, -1), Position(play, "CamerasIngameGroup"));
-		Assert.Contains("Block15 active", play.Look("CurrentLevelLayout/BlockLayout(Clone)/Row3/Block15"));
+		Assert.Contains("Block15 active", play.Look("CurrentLevelLayout/BlockLayout/Row3/Block15"));
 		BonusControl bonus = play.Get<BonusControl>("GameplayManager");
 		Assert.True(bonus.IsBonusAvailableOnLevel(BonusControl.BONUS_TYPE_SEAL_GAP));
 		Assert.False(bonus.IsBonusAvailableOnLevel(BonusControl.BONUS_TYPE_MULTI_BALL3));

@@ -106,10 +106,11 @@ public class MechanismTests
 		Assert.Equal(17, Pos("SlowCrate").z, 3);
 	}
 
-	// Nothing counts before the first launch; then the timer fires each interval (at once too, if it starts immediately).
+	// Nothing counts before the first launch; then the timer fires each interval (at once too, if it starts immediately; not again within its delay).
 	[Theory]
 	[InlineData("TimerCrate", 15, 17)]
 	[InlineData("TimerCrateNow", 16, 18)]
+	[InlineData("TimerCrateDelayed", 15, 16)]
 	public void TimersAndTriggersStartWithTheFirstLaunch(string crate, float atStart, float later)
 	{
 		Play p = Level(15).Do("wait 2.5", "enter Ball ZoneStep", "wait 0.1");
@@ -149,6 +150,13 @@ public class MechanismTests
 		Assert.Equal(outX, Pos("Ball").x);
 		p.Do("wait 0.2", "enter Ball " + outOf);
 		Assert.Equal(backX, Pos("Ball").x);
+	}
+
+	[Fact]
+	public void TeleportSwitchedOffByItsZoneLetsTheBallThrough()
+	{
+		Launched(17).Do("enter Ball ZoneTeleportOff", "wait 0.2", "move Ball -10 0.5 -2", "enter Ball TeleportIN");
+		Assert.Equal(new Vector3(-10, 0.5f, -2), Pos("Ball"));
 	}
 
 	[Fact]
@@ -386,7 +394,7 @@ public class MechanismTests
 		p.Do("touch Began 640 360", "touch Moved 740 360", "touch Ended 740 360", "wait 0.1");
 		Assert.NotEqual(0, Pos("Pad").x);
 		Assert.Equal(Pos("Pad").x, Pos("Pad(Clone)").x, 3);
-		p.Do("enter Ball ZoneClonerOff", "wait 0.1");
+		p.Do("enter Ball ZoneClonerOn", "wait 0.1", "enter Ball ZoneClonerOff", "wait 0.1");
 		Assert.Null(Host.FindAny("Pad(Clone)"));
 	}
 

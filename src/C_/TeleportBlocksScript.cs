@@ -26,6 +26,8 @@ public class TeleportBlocksScript : MonoBehaviour
 
     public void ObstacleEnteredIn(GameObject p_obstacle, GameObject p_inObj)
     {
+        if (!m_enabled)
+            return;
         if ((m_lastTeleportTimes.ContainsKey(p_obstacle) && (Time.time - (float)m_lastTeleportTimes[p_obstacle]) >= m_delayBetweenAllowedTeleports) || !m_lastTeleportTimes.ContainsKey(p_obstacle))
         {
 

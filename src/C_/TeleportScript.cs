@@ -44,6 +44,8 @@ public class TeleportScript : DefaultAction
 
     public void BallEnteredIn(GameObject p_ball, GameObject p_inObj)
     {
+        if (!m_enabled)
+            return;
         if ((Time.time - m_lastTeleportTime) >= m_delayBetweenAllowedTeleports)
         {
 

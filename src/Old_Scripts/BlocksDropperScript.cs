@@ -152,7 +152,7 @@ public class BlocksDropperScript : DefaultAction {
 				{
 					for (int i=0; i<m_blocksAttached.Length; i++) {
 							if(!m_alreadyDropped[i])
-								m_blocksAttached[i].transform.Translate(dir);
+								m_blocksAttached[i].transform.Translate(dir, Space.World);
 					}
 				}
 			}
@@ -172,7 +172,7 @@ public class BlocksDropperScript : DefaultAction {
 				
 						if(m_randomizeStartPositionSlightly)
 							m_blocksAttached[i].GetComponent<Rigidbody>().AddForce(Random.Range(-m_blocksAttached[i].GetComponent<Rigidbody>().mass*1.2f, m_blocksAttached[i].GetComponent<Rigidbody>().mass*1.2f), 
-																					-m_kickOutForce,
+																					m_kickOutForce,
 																					Random.Range(-m_blocksAttached[i].GetComponent<Rigidbody>().mass*1.2f, m_blocksAttached[i].GetComponent<Rigidbody>().mass*1.2f), ForceMode.Impulse);
 						else
 							m_blocksAttached[i].GetComponent<Rigidbody>().AddForce(0, m_kickOutForce, 0,ForceMode.Impulse);

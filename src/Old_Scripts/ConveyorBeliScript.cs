@@ -62,9 +62,9 @@ public class ConveyorBeliScript : DefaultAction {
 		m_initialPosition = transform.position;
 		
 		if(m_anchor == anchorEnum.Left)
-			m_initialPosition.x += m_length/2;
+			m_initialPosition += transform.right * m_length/2;
 		else if(m_anchor == anchorEnum.Right)
-			m_initialPosition.x -= m_length/2;
+			m_initialPosition -= transform.right * m_length/2;
 		
 		CreateAllSegments();
 	}

@@ -16,8 +16,8 @@ public class FanScript : DefaultAction {
 	
 	}
 	
-	// Update is called once per frame
-	void Update () {
+	// FixedUpdate is called once per physics step
+	void FixedUpdate () {
 		
 		if(m_isEnabled)
 		{

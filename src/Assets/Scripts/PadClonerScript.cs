@@ -32,7 +32,8 @@ public class PadClonerScript : DefaultAction
 
     public override void InitAction()
     {
-        ClonePad();
+        if (!m_enabled)
+            ClonePad();
         m_enabled = true;
     }
 

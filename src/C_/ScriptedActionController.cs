@@ -198,6 +198,7 @@ public class ScriptedActionController : MonoBehaviour {
                     if (InitActions())
                     {
                         trigger.m_lastTriggeringTime = Time.time;
+                        trigger.m_triggerringPossible = false;
                     }
                     m_timerStart = Time.time;
                     if(trigger.m_resetTimerAfterFirstTrigger){
