@@ -126,7 +126,7 @@ public class BlockControl : MonoBehaviour {
 			return;
 		
 		m_frameCounter++;
-		if(m_frameCounter == m_blockIndex)
+		if(m_frameCounter == m_blockIndex && Application.isPlaying)
 		{
 			if(IsOutsideGameplayArea())
 			{
@@ -535,7 +535,7 @@ public class BlockControl : MonoBehaviour {
 				if(afterBallHit) {
 					StartCoroutine(col.gameObject.GetComponent<BlockControl>().BlockHittedAfterDelay((float)(Random.Range(3, 5)) / 10.0f));
 				} else {
-					StartCoroutine(col.gameObject.GetComponent<BlockControl>().BlockHittedAfterDelay((float)(Random.Range(2, 3)) / 10.0f));
+					StartCoroutine(col.gameObject.GetComponent<BlockControl>().BlockHittedAfterDelay((float)(Random.Range(2, 4)) / 10.0f));
 				}
 			}
 		}

@@ -97,7 +97,7 @@ public class GameplayManagerScript : MonoBehaviour {
 
     void InitialGameSetup()
     {
-        m_gameplayTime = 0;
+        m_gameplayTime = PlayerPrefs.GetFloat("m_gameplayTime");
         m_ballPadBounceCounter = 0;
         m_destroyedBlocksCounter = 0;
         m_magnetActivationsCounter = 0;
@@ -855,7 +855,6 @@ public class GameplayManagerScript : MonoBehaviour {
     public void MagnetActivated()
     {
         m_magnetUsedOnLevel = true;
-        m_magnetActivationsCounter++;
         m_magnetActivationsCounter++;
         if (m_magnetActivationsCounter == 100)
         {

@@ -179,7 +179,8 @@ public class TutorialControlScript : MonoBehaviour {
 				iTween.FadeTo( m_tutorialStep1_bg, 0f, 0.5f );
 				iTween.FadeTo( m_tutorialStep1_text, 0f, 0.5f );
 				
-				InitTutorialStep(2, 1f );
+				if( !deactivateAll )
+					InitTutorialStep(2, 1f );
 			}
 			
 			if( ( p_step == 2 ) || deactivateAll )
@@ -190,7 +191,7 @@ public class TutorialControlScript : MonoBehaviour {
 				iTween.FadeTo( m_tutorialStep2_bg, 0f, 0.5f );
 				iTween.FadeTo( m_tutorialStep2_text, 0f, 0.5f );
 				
-				StartCoroutine( DeactivateTutorialAfterDelay( 1.1f, p_step ) );
+				StartCoroutine( DeactivateTutorialAfterDelay( 1.1f, 2 ) );
 				
 				m_currentTutorialStep = 3;
 			}
@@ -205,7 +206,7 @@ public class TutorialControlScript : MonoBehaviour {
 				iTween.FadeTo( m_tutorialStep3_bg, 0f, 0.5f );
 				iTween.FadeTo( m_tutorialStep3_text, 0f, 0.5f );
 				
-				StartCoroutine( DeactivateTutorialAfterDelay( 1.1f, p_step ) );
+				StartCoroutine( DeactivateTutorialAfterDelay( 1.1f, 3 ) );
 				
 				m_currentTutorialStep = 4;
 			}
@@ -217,7 +218,7 @@ public class TutorialControlScript : MonoBehaviour {
 				//cross fade
 				iTween.FadeTo( m_tutorialStep4_bg, 0f, 0.5f );
 				
-				StartCoroutine( DeactivateTutorialAfterDelay( 1.1f, p_step ) );
+				StartCoroutine( DeactivateTutorialAfterDelay( 1.1f, 4 ) );
 				
 				m_currentTutorialStep = 5;
 			}

@@ -57,6 +57,10 @@ public class PadCollisionManager : MonoBehaviour {
 			{	
 				transform.localPosition = new Vector3(transform.localPosition.x,transform.localPosition.y,Mathf.Lerp (transform.localPosition.z,0,m_bounceCounter/30.0f));
 			}
+			else
+			{
+				m_bounceCounter = 0;
+			}
 		}
 	}
 	

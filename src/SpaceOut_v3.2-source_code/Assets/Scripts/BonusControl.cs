@@ -844,7 +844,8 @@ public class BonusControl : MonoBehaviour {
 			if (p_activate && GetBonusActive(BONUS_TYPE_STICKY_PAD) ) return;
 			ActivateSmallBall(p_activate);
 		} else if (p_bonus==BONUS_TYPE_SEAL_GAP || p_bonus==BONUS_TYPE_SEAL_GAP_3SEC) {
-			ActivateSealGap(p_activate);
+			if (p_activate || !GetBonusActive(p_bonus==BONUS_TYPE_SEAL_GAP ? BONUS_TYPE_SEAL_GAP_3SEC : BONUS_TYPE_SEAL_GAP))
+				ActivateSealGap(p_activate);
 		} else if (p_bonus==BONUS_TYPE_WIDE_PAD) {
 			ActivateWidePad(p_activate);
 		} else if (p_bonus==BONUS_TYPE_SMALL_PAD) {
