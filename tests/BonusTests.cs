@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Bonuses (issue 6): pickups spawned from hit blocks, caught by the pad, and every bonus type's effect and end.
+// Bonuses: pickups spawned from hit blocks, caught by the pad, and every bonus type's effect and end.
 public class BonusTests
 {
 	// Campaign level n in play (level 3 on: no tutorial); the ball launched straight along z unless told otherwise.

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Issue 4: the gameplay core loop from the start (menu -> play -> loading -> gameplay), driven by the start's commands.
+// The gameplay core loop from the start (menu -> play -> loading -> gameplay), driven by the start's commands.
 public class GameplayTests
 {
 	// Campaign level N in play (level 3: 15 blocks in rows of energy 1, 2, 1; a concrete block; no tutorial).

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: the end of a level, its popups, pause, the magnet, the tutorial and the settings in the pause menu.
+// The end of a level, its popups, pause, the magnet, the tutorial and the settings in the pause menu.
 public class LevelEndTests
 {
 	// Blocks of energy 1 in the placeholder layouts (rows 1 and 3).
@@ -69,7 +69,7 @@ public class LevelEndTests
 		return Time.timeScale == 0 && p.Look().Contains(Line("PausedLabel: PAUSED"));
 	}
 
-	// Job 1: the last block finishes the level; the panel and the saved progress.
+	// The last block finishes the level; the panel and the saved progress.
 	[Fact]
 	public void DestroyingTheLastBlockFinishesTheLevel()
 	{
@@ -118,7 +118,7 @@ public class LevelEndTests
 		Assert.True(Host.FindAny("LevelButtonA3/lockedCover").activeSelf);
 	}
 
-	// Job 2 and the game-finished reset of the progress.
+	// The game-finished reset of the progress.
 	[Fact]
 	public void ContinuingAfterTheLastLevelFinishesTheGameAndRestartsFromLevelOne()
 	{
@@ -138,7 +138,6 @@ public class LevelEndTests
 		Assert.Contains(Line("ScoreLabel: 00000000"), look);
 	}
 
-	// Job 3.
 	[Fact]
 	public void ASingleLevelBeyondTheProgressOffersTheCampaignFromTheNextLevel()
 	{
@@ -180,7 +179,6 @@ public class LevelEndTests
 		Assert.Contains(Line("LevelFinishedLabel: LEVEL FINISHED"), look);
 	}
 
-	// The refusal: job 3's test.
 	[Theory]
 	[InlineData(0, 5)]
 	[InlineData(1, 3)]
@@ -221,7 +219,7 @@ public class LevelEndTests
 		Assert.Equal(single ? "4" : "(none)", p.Pref("singlePlayLevelToLoad"));
 	}
 
-	// Job 4: pause by the HUD button, resume, restart from pause.
+	// Pause by the HUD button, resume, restart from pause.
 	[Fact]
 	public void PauseResumeAndRestartFromPause()
 	{
@@ -249,7 +247,6 @@ public class LevelEndTests
 		Assert.Equal("(none)", p.Pref("loadingMainMenuScene"));
 	}
 
-	// The button: job 4's test.
 	[Theory]
 	[InlineData("key Escape")]
 	[InlineData("focus lost")]
@@ -284,7 +281,7 @@ public class LevelEndTests
 		Assert.Contains(Line("LevelFinishedLabel: LEVEL FINISHED"), p.Look());
 	}
 
-	// Job 5 on a level without the tutorial: charge, refusal before it, launch and pull.
+	// On a level without the tutorial: charge, refusal before it, launch and pull.
 	[Fact]
 	public void TheChargedMagnetLaunchesTheBallAndPullsItToTheNearestBlock()
 	{
@@ -326,7 +323,7 @@ public class LevelEndTests
 		Assert.False(Pulled(p));
 	}
 
-	// Job 6 on level 1.
+	// On level 1.
 	[Fact]
 	public void TheTutorialWalksThroughMovingLaunchingAndTheMagnet()
 	{
@@ -371,7 +368,7 @@ public class LevelEndTests
 		Assert.DoesNotContain("tutorialStep", p.Look());
 	}
 
-	// Job 7: the pause options. Quality 1-2 use the textured floor, 3-4 the plain one; the overlay and bloom at 4 only.
+	// The pause options. Quality 1-2 use the textured floor, 3-4 the plain one; the overlay and bloom at 4 only.
 	[Theory]
 	[InlineData(1, 0, true, false)]
 	[InlineData(2, 2, true, false)]
@@ -422,7 +419,6 @@ public class LevelEndTests
 			Assert.Equal(i <= sensitivity ? Color.white : Color.grey, p.Get<tk2dSprite>("mouseSensitivitySliderDot" + i).color);
 	}
 
-	// Job 8.
 	[Fact]
 	public void TheDebugButtonFinishesTheLevel()
 	{

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Level mechanisms (issues 7 and 12): the scripted actions and the level scripts that the start builds into the placeholder levels
+// Level mechanisms: the scripted actions and the level scripts that the start builds into the placeholder levels
 // (example/LevelMechanisms.cs, the README's table), started from the menu and driven with the start's commands.
 public class MechanismTests
 {

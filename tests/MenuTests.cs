@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 3: the menu and loading scenes, each job run from the start.
+// The menu and loading scenes, each run from the start.
 public class MenuTests
 {
 	static Play Options(Play play)
@@ -28,7 +28,7 @@ public class MenuTests
 		return string.Join(" ", look.Split('\n').Where(l => l.Trim().StartsWith(prefix)).Select(l => l.Trim()));
 	}
 
-	// Job 1: the intro substate on the first entry, then the main menu, and each submenu with its back button.
+	// The intro substate on the first entry, then the main menu, and each submenu with its back button.
 	[Fact]
 	public void FirstEntryShowsTheIntroThenMainMenuAndEachSubmenuGoesBack()
 	{
@@ -62,7 +62,7 @@ public class MenuTests
 		Assert.DoesNotContain("SELECT LEVEL", back);
 	}
 
-	// Job 1: Escape goes back from each submenu (and from the reset confirmation to the options).
+	// Escape goes back from each submenu (and from the reset confirmation to the options).
 	[Theory]
 	[InlineData("tap MoreButton", "PlayLabel: PLAY", "AboutLabel")]
 	[InlineData("tap LevelSelectButton", "PlayLabel: PLAY", "SELECT LEVEL")]
@@ -79,7 +79,7 @@ public class MenuTests
 		Assert.DoesNotContain("alert", look);
 	}
 
-	// Job 2: Play starts the campaign (not the single level), with the load sound when sounds are on.
+	// Play starts the campaign (not the single level), with the load sound when sounds are on.
 	[Theory]
 	[InlineData(1)]
 	[InlineData(0)]
@@ -97,7 +97,7 @@ public class MenuTests
 		Assert.Contains("LevelNumberLabel: LEVEL 3", play.Do("wait 0.5").Look());
 	}
 
-	// Job 3: numbers, locks above the progress, high scores; an unlocked level starts alone, a locked one does nothing.
+	// Numbers, locks above the progress, high scores; an unlocked level starts alone, a locked one does nothing.
 	[Fact]
 	public void LevelSelectShowsLocksAndHighScoresAndStartsAnUnlockedLevel()
 	{
@@ -121,7 +121,7 @@ public class MenuTests
 		Assert.Contains("LevelNumberLabel: LEVEL 3", play.Do("wait 0.5").Look());
 	}
 
-	// Job 3: the dots turn the page: the next ten levels, their scores and locks, the current dot white.
+	// The dots turn the page: the next ten levels, their scores and locks, the current dot white.
 	[Fact]
 	public void PageDotTurnsToTheSecondPage()
 	{
@@ -141,7 +141,7 @@ public class MenuTests
 		Assert.Equal("11", play.Pref("singlePlayLevelToLoad"));
 	}
 
-	// Job 3: swipes turn the page: left to the next, right to the previous, not before page 1, not when vertical.
+	// Swipes turn the page: left to the next, right to the previous, not before page 1, not when vertical.
 	[Theory]
 	[InlineData("", 900, 300, 300, 300, "11")]
 	[InlineData("", 300, 300, 900, 300, "01")]
@@ -156,7 +156,7 @@ public class MenuTests
 		Assert.StartsWith("levelNr: " + first, Lines(play.Look(), "levelNr"));
 	}
 
-	// Job 3: once the campaign is finished nothing is locked, on any page.
+	// Once the campaign is finished nothing is locked, on any page.
 	[Fact]
 	public void FinishedCampaignUnlocksEveryLevel()
 	{
@@ -166,7 +166,7 @@ public class MenuTests
 		Assert.Equal("12", play.Pref("singlePlayLevelToLoad"));
 	}
 
-	// Job 4: music and sounds on/off: statics, prefs, music paused or playing, button grey or white.
+	// Music and sounds on/off: statics, prefs, music paused or playing, button grey or white.
 	[Fact]
 	public void MusicAndSoundsButtonsSwitchOffAndOn()
 	{
@@ -192,7 +192,7 @@ public class MenuTests
 		Assert.Equal(Color.white, play.Get<tk2dTextMesh>("SoundsLabel").color);
 	}
 
-	// Job 4: switched off, they stay off on the next start; the first tap then switches them on.
+	// Switched off, they stay off on the next start; the first tap then switches them on.
 	[Fact]
 	public void MusicAndSoundsOffAreKeptOnTheNextStart()
 	{
@@ -241,7 +241,7 @@ public class MenuTests
 		return new Play(s_kept.Select(k => k + "=1").Concat(new[] { "m_currentCoins=250", "m_levelToLoad=5", "LevelHighScore1=900", "campaingFinished=1" }).ToArray());
 	}
 
-	// Job 5: a 3 s hold deletes the progress, keeps coins, purchase keys and adsDisabled, and closes the confirmation.
+	// A 3 s hold deletes the progress, keeps coins, purchase keys and adsDisabled, and closes the confirmation.
 	[Fact]
 	public void ResetHoldDeletesProgressAndKeepsPurchases()
 	{
@@ -259,7 +259,7 @@ public class MenuTests
 		Assert.DoesNotContain("ResetYesLabel", look);
 	}
 
-	// Job 5: a shorter hold deletes nothing; back closes the confirmation.
+	// A shorter hold deletes nothing; back closes the confirmation.
 	[Fact]
 	public void ShorterResetHoldDeletesNothingAndBackClosesTheConfirmation()
 	{
@@ -273,7 +273,7 @@ public class MenuTests
 		Assert.Equal("5", play.Pref("m_levelToLoad"));
 	}
 
-	// Job 6: Escape on the main menu (or during the intro) opens the quit alert; yes quits.
+	// Escape on the main menu (or during the intro) opens the quit alert; yes quits.
 	[Theory]
 	[InlineData("wait 5")]
 	[InlineData("wait 11.2")]
@@ -286,7 +286,7 @@ public class MenuTests
 		Assert.True(Host.QuitRequested);
 	}
 
-	// Job 6: no closes the alert without quitting, and a later Escape opens it again.
+	// Answering no closes the alert without quitting, and a later Escape opens it again.
 	[Fact]
 	public void QuitAlertNoClosesItAndEscapeOpensItAgain()
 	{
@@ -297,7 +297,7 @@ public class MenuTests
 		Assert.Contains("alert: Quit", play.Look());
 	}
 
-	// Job 7: the credits links and the studio logo open their addresses.
+	// The credits links and the studio logo open their addresses.
 	[Fact]
 	public void CreditsLinksOpenTheirAddresses()
 	{
@@ -308,7 +308,7 @@ public class MenuTests
 			+ "http://static.publisher.example/legal/Privacy_Policy.pdf http://static.publisher.example/legal/Terms_of_Use.pdf", opened);
 	}
 
-	// Job 8: labels go through the localization (English) and get maxChars twice their length, in the menu and the loading screen.
+	// Labels go through the localization (English) and get maxChars twice their length, in the menu and the loading screen.
 	[Fact]
 	public void LabelsAreLocalizedWithMaxChars()
 	{
@@ -321,7 +321,7 @@ public class MenuTests
 		Assert.Equal(14, play.Get<tk2dTextMesh>("LoadingLabel").maxChars);
 	}
 
-	// Job 9: on the way to gameplay the loading screen animates its dots and asks for GameplayScene_v2.
+	// On the way to gameplay the loading screen animates its dots and asks for GameplayScene_v2.
 	[Fact]
 	public void LoadingScreenGoesToGameplayAnimatingItsDots()
 	{
@@ -337,7 +337,7 @@ public class MenuTests
 		Assert.True((object)dot1.GetComponent<iTween>() != null && (object)dot3.GetComponent<iTween>() != null);
 	}
 
-	// Job 9 (and job 1's later entry): from gameplay the loading screen hides its dots and goes to the menu, straight to the main menu.
+	// From gameplay the loading screen hides its dots and goes to the menu, straight to the main menu.
 	[Fact]
 	public void LoadingScreenGoesBackToTheMenuWithoutDotsAndTheMenuSkipsTheIntro()
 	{
@@ -356,7 +356,7 @@ public class MenuTests
 		Assert.Contains("PlayLabel: PLAY", play.Look());
 	}
 
-	// Job 10: PadUIControl picks the nearest active button in each direction and moves the pad position there.
+	// PadUIControl picks the nearest active button in each direction and moves the pad position there.
 	[Fact]
 	public void PadUIControlPicksTheNearestButtonInEachDirection()
 	{

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: music, sound effects, camera and light, and the developer and platform tools.
+// Music, sound effects, camera and light, and the developer and platform tools.
 public class SoundCameraTests
 {
 	// The playing music tracks with their volumes, e.g. "2:1.00".
@@ -246,7 +246,7 @@ public class SoundCameraTests
 		Assert.Equal(floors, string.Join(" ", all.Where(n => Host.FindAny(n).activeInHierarchy)));
 	}
 
-	// ObjectShake's Shake and Bounce are empty in the first commit: block hits and explosions leave the camera where it is.
+	// ObjectShake's Shake and Bounce are empty: block hits and explosions leave the camera where it is.
 	[Fact]
 	public void ObjectShakeLeavesTheCameraInPlace()
 	{
