@@ -2,7 +2,7 @@ using UnityEngine;
 using SAC = ScriptedActionController;
 using T = ScriptedActionController.Trigger.triggerEnum;
 using A = ScriptedActionController.Action.actionEnum;
-using A_ = ScriptedActionController.Action;
+using Action = ScriptedActionController.Action;
 
 // The level designer's part of the placeholder layouts: the level mechanisms and their scripted actions, a few per level
 // (the table in the README), and an ID on every level object, as in the game's levels, since the scripted actions and the
@@ -68,14 +68,14 @@ public static class LevelMechanisms
 	{
 		Zone("ZoneLampOn", -10, Act(A.EnableObject, Lamp("LampOn", -8), once: false));
 		Zone("ZoneLampOff", -7, Act(A.DisableObject, Make("LampOff", null, -4, 3, 17), once: false));
-		A_ move = Act(A.MoveObjectBy, Make("Crate", null, 0, 0.5f, 16), z: -4, time: 1);
+		Action move = Act(A.MoveObjectBy, Make("Crate", null, 0, 0.5f, 16), z: -4, time: 1);
 		move.m_actionInitializationDelay = 0.5f;
 		Zone("ZoneCrate", -4, move);
 		Zone("ZoneWheel", -1, Act(A.RotateObjectBy, Make("Wheel", null, 4, 0.5f, 16), y: 90, time: 0.5f));
 		// Two sliders that may go 2 further once: one inside world bounds, one inside bounds around its rail.
 		Zone("ZoneSliderWorld", 2, Slide(Make("SliderWorld", null, 10.5f, 0.5f, 14), Space.World, new Vector3(9, 0, 13), new Vector3(12, 1, 17)));
 		Zone("ZoneSliderSelf", 5, Slide(Make("SliderSelf", Make("Rail", null, -10.5f, 0, 14), -10.5f, 0.5f, 14), Space.Self, new Vector3(-1, 0, -1), new Vector3(1, 1, 3)));
-		A_ drift = Slide(Make("Drifter", null, 8, 0.5f, 16), Space.World, new Vector3(-10, 0.5f, 14), new Vector3(10, 0.5f, 17));
+		Action drift = Slide(Make("Drifter", null, 8, 0.5f, 16), Space.World, new Vector3(-10, 0.5f, 14), new Vector3(10, 0.5f, 17));
 		drift.m_moveToRandomPosition = true;
 		Zone("ZoneDrift", 8, drift);
 	}
@@ -308,7 +308,7 @@ public static class LevelMechanisms
 		return go;
 	}
 
-	static SAC Script(string name, T kind, float value, GameObject connected, params A_[] actions)
+	static SAC Script(string name, T kind, float value, GameObject connected, params Action[] actions)
 	{
 		SAC sac = global::Build.Obj(name, s_scripts).AddComponent<SAC>();
 		sac.trigger = new SAC.Trigger { m_trigger = kind, m_intValue = value, m_connectedGameObject = connected };
@@ -317,20 +317,20 @@ public static class LevelMechanisms
 	}
 
 	// A trigger box in front of the blocks; each time the ball enters it, its actions run.
-	static SAC Zone(string name, float x, params A_[] actions)
+	static SAC Zone(string name, float x, params Action[] actions)
 	{
 		return Script("On" + name, T.OnBallEntersTriggerCollider, 0, Box(name, null, x, 0.5f, -3), actions);
 	}
 
-	static A_ Act(A kind, GameObject target, float x = 0, float y = 0, float z = 0, bool once = true, float time = 0.2f)
+	static Action Act(A kind, GameObject target, float x = 0, float y = 0, float z = 0, bool once = true, float time = 0.2f)
 	{
-		return new A_ { m_action = kind, m_connectedGameObject = target, m_moveRotatateVector3 = new Vector3(x, y, z), m_shouldBeExecutedOnce = once, m_moveRotateDuration = time, m_moveRotateSpace = Space.World };
+		return new Action { m_action = kind, m_connectedGameObject = target, m_moveRotatateVector3 = new Vector3(x, y, z), m_shouldBeExecutedOnce = once, m_moveRotateDuration = time, m_moveRotateSpace = Space.World };
 	}
 
 	// A move by 2 along z that runs only while it ends inside the bounds, read in the given space.
-	static A_ Slide(GameObject target, Space space, Vector3 min, Vector3 max)
+	static Action Slide(GameObject target, Space space, Vector3 min, Vector3 max)
 	{
-		A_ move = Act(A.MoveObjectBy, target, z: 2, once: false, time: 0.1f);
+		Action move = Act(A.MoveObjectBy, target, z: 2, once: false, time: 0.1f);
 		move.m_moveRotateSpace = space;
 		move.m_conditionalMovement = true;
 		move.m_positionConditionMinVector3 = min;

@@ -20,7 +20,7 @@ public class iTween : MonoBehaviour {
 	EaseType m_ease;
 	LoopType m_loop;
 	bool m_real, m_local, m_begun, m_over;
-	Vector3 m_from, m_to, m_done3;
+	Vector3 m_from, m_to, m_applied;
 	List<ColorSlot> m_slots;
 
 	internal class ColorSlot { public Func<Color> Get; public Action<Color> Set; public Color From, To; }
@@ -187,8 +187,8 @@ public class iTween : MonoBehaviour {
 		case Kind.Rotate: if (m_local) tr.localEulerAngles = v; else tr.eulerAngles = v; break;
 		case Kind.MoveBy: case Kind.RotateBy:
 			Space space = m_args.ContainsKey("space") ? (Space)m_args["space"] : Space.Self;
-			Vector3 step = m_to * e - m_done3;
-			m_done3 = m_to * e;
+			Vector3 step = m_to * e - m_applied;
+			m_applied = m_to * e;
 			if (m_kind == Kind.MoveBy) tr.Translate(step, space); else tr.Rotate(step * 360f, space);
 			break;
 		case Kind.Punch: tr.localPosition = m_from + m_to * (e >= 1f ? 0f : Ease(EaseType.punch, e)); break;
