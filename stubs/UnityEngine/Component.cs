@@ -35,7 +35,7 @@ public class MonoBehaviour : Behaviour {
 
 	public Coroutine StartCoroutine(IEnumerator routine) {
 		if (!m_go.activeInHierarchy) {
-			Host.Log.WriteLine("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+			Host.Log.WriteLine("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
 			return null;
 		}
 		Coroutine c = new Coroutine(this, routine);
