@@ -368,9 +368,9 @@ public class SoundsManager : MonoBehaviour {
 						float maxVol = 1.0f;
 						float minVol = maxVol - m_backgroundMusicBackgroundVol;
 						
-						float sel = m_backgroundMusicBackgroundVol + (minVol * (Time.realtimeSinceStartup - m_bringMusicFromBackgroundStartTime) / m_dryWetTime);
+						float volume = m_backgroundMusicBackgroundVol + (minVol * (Time.realtimeSinceStartup - m_bringMusicFromBackgroundStartTime) / m_dryWetTime);
 
-						m_currentMusicTrack.GetComponent<AudioSource>().volume = sel;
+						m_currentMusicTrack.GetComponent<AudioSource>().volume = volume;
 					}
 					else {
 						m_currentMusicTrack.GetComponent<AudioSource>().volume = 1.0f;
@@ -386,9 +386,9 @@ public class SoundsManager : MonoBehaviour {
 						float maxVol = 1.0f;
 						float minVol = maxVol - m_backgroundMusicBackgroundVol;
 						
-						float sel = maxVol - (minVol * (Time.realtimeSinceStartup - m_putMusicToBackgroundStartTime) / m_dryWetTime);
+						float volume = maxVol - (minVol * (Time.realtimeSinceStartup - m_putMusicToBackgroundStartTime) / m_dryWetTime);
 						
-						m_currentMusicTrack.GetComponent<AudioSource>().volume = sel;
+						m_currentMusicTrack.GetComponent<AudioSource>().volume = volume;
 					}
 					else {
 						m_currentMusicTrack.GetComponent<AudioSource>().volume = m_backgroundMusicBackgroundVol;
