@@ -406,21 +406,21 @@ public class LevelControl : MonoBehaviour {
         {
             if (child.CompareTag("_LevelBlockLayouts"))
             {
-                m_currentLevelLayout = (GameObject)Instantiate(child.gameObject);
+                m_currentLevelLayout = Instantiate(child.gameObject);
                 m_currentLevelLayout.transform.parent = m_currentLevelParent.transform;
                 m_currentLevelLayout.SetActive(true);
                 m_currentLevelLayout.name = m_currentLevelLayout.name.Replace("(Clone)", string.Empty);
             }
             else if (child.CompareTag("_LevelEnvironment"))
             {
-                m_currentLevelEnvironment = (GameObject)Instantiate(child.gameObject);
+                m_currentLevelEnvironment = Instantiate(child.gameObject);
                 m_currentLevelEnvironment.transform.parent = m_currentLevelParent.transform;
                 m_currentLevelEnvironment.SetActive(true);
                 m_currentLevelEnvironment.name = m_currentLevelEnvironment.name.Replace("(Clone)", string.Empty);
             }
             else if (child.CompareTag("_LevelScriptedActions"))
             {
-                m_currentLevelScriptedActions = (GameObject)Instantiate(child.gameObject);
+                m_currentLevelScriptedActions = Instantiate(child.gameObject);
                 m_currentLevelScriptedActions.transform.parent = m_currentLevelParent.transform;
                 m_currentLevelScriptedActions.SetActive(true);
                 m_currentLevelScriptedActions.name = m_currentLevelScriptedActions.name.Replace("(Clone)", string.Empty);

@@ -129,7 +129,7 @@ public class ConveyorBeliScript : DefaultAction {
 			float currentPos = -m_length/2;
 			while(currentPos <= m_length/2)
 			{
-				GameObject newSegment = Instantiate(m_segment,new Vector3(m_segment.transform.position.x+currentPos, m_segment.transform.position.y, m_segment.transform.position.z), m_segment.transform.rotation) as GameObject;
+				GameObject newSegment = Instantiate(m_segment,new Vector3(m_segment.transform.position.x+currentPos, m_segment.transform.position.y, m_segment.transform.position.z), m_segment.transform.rotation);
 				newSegment.transform.parent = transform;
 				
 				currentPos += xSize;
@@ -158,7 +158,7 @@ public class ConveyorBeliScript : DefaultAction {
 			float currentPos = -m_length/2;
 			while(currentPos <= m_length/2)
 			{
-				GameObject newSegment = Instantiate(m_segment,new Vector3(m_segment.transform.position.x, m_segment.transform.position.y, m_segment.transform.position.z+currentPos), m_segment.transform.rotation) as GameObject;
+				GameObject newSegment = Instantiate(m_segment,new Vector3(m_segment.transform.position.x, m_segment.transform.position.y, m_segment.transform.position.z+currentPos), m_segment.transform.rotation);
 				newSegment.transform.parent = transform;
 				
 				currentPos += zSize;
