@@ -331,7 +331,7 @@ public class BonusControl : MonoBehaviour {
 				if (foundPlaceForStrike) {
 					thunderPosition.y += 20;
 					
-					GameObject newThunderObject = (GameObject)Instantiate(m_thunderStrike, thunderPosition, m_thunderStrike.transform.rotation);
+					GameObject newThunderObject = Instantiate(m_thunderStrike, thunderPosition, m_thunderStrike.transform.rotation);
 					newThunderObject.SetActive(true);
 					
 					m_bonusStartTime[BONUS_TYPE_THUNDER_STRIKE] = Time.time;
@@ -421,19 +421,19 @@ public class BonusControl : MonoBehaviour {
 					//spawn unknown bonus
 					if (Random.Range(0,100)<15) {
 						
-						newBonusObject = (GameObject)Instantiate(m_pickableBonusItem_unknown, p_position, m_pickableBonusItem_unknown.transform.rotation);
+						newBonusObject = Instantiate(m_pickableBonusItem_unknown, p_position, m_pickableBonusItem_unknown.transform.rotation);
 						
 						newBonusObject.GetComponent<BonusPickableControl>().SetBonusType(i);
 					}
 					//spawn extra live 
 					else if (Random.Range(0,100)<4 && GameplayManagerScript.mInstance.m_lives < GameplayManagerScript.mInstance.m_initialLives ) {
-						newBonusObject = (GameObject)Instantiate(m_pickableBonusItem_extraLive, p_position, m_pickableBonusItem_extraLive.transform.rotation);
+						newBonusObject = Instantiate(m_pickableBonusItem_extraLive, p_position, m_pickableBonusItem_extraLive.transform.rotation);
 						
 						newBonusObject.GetComponent<BonusPickableControl>().SetBonusType(BONUS_TYPE_EXTRA_LIVE);
 					}
 					//spawn regular bonus
 					else {
-						newBonusObject = (GameObject)Instantiate(bonusObjectToSpawn, p_position, bonusObjectToSpawn.transform.rotation);
+						newBonusObject = Instantiate(bonusObjectToSpawn, p_position, bonusObjectToSpawn.transform.rotation);
 						
 						newBonusObject.GetComponent<BonusPickableControl>().SetBonusType(i);
 					}
@@ -487,7 +487,7 @@ public class BonusControl : MonoBehaviour {
 				multiballSourceBall.GetComponent<BallControl>().StopTweens();
 				
                 if (numberOfBalls == 2) {
-                	GameObject newBall2 = (GameObject)Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
+                	GameObject newBall2 = Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
 					float angle = Vector3.Angle(Vector3.left, multiballSourceBall.GetComponent<Rigidbody>().velocity);
 					if (multiballSourceBall.GetComponent<Rigidbody>().velocity.z > 0)
 						newBall2.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*angle)*multiballSourceBall.GetComponent<Collider>().bounds.size.x*0.55f, 0, Mathf.Cos(Mathf.Deg2Rad*angle)*multiballSourceBall.GetComponent<Collider>().bounds.size.z*0.5f);
@@ -499,7 +499,7 @@ public class BonusControl : MonoBehaviour {
 					newBall2.transform.parent = multiballSourceBall.transform.parent;
 					
 					GameObject newBall3 = null;
-					newBall3 = (GameObject)Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
+					newBall3 = Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
 					angle = Vector3.Angle(Vector3.left, multiballSourceBall.GetComponent<Rigidbody>().velocity);
 					if (multiballSourceBall.GetComponent<Rigidbody>().velocity.z > 0)
 						newBall3.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*(-angle))*multiballSourceBall.GetComponent<Collider>().bounds.size.x*0.55f, 0, -Mathf.Cos(Mathf.Deg2Rad*angle)*multiballSourceBall.GetComponent<Collider>().bounds.size.z*0.5f);
@@ -518,7 +518,7 @@ public class BonusControl : MonoBehaviour {
 					
                 } else if (numberOfBalls == 3) {
 					
-                	GameObject newBall2 = (GameObject)Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
+                	GameObject newBall2 = Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
 					float angle = Vector3.Angle(Vector3.left, multiballSourceBall.GetComponent<Rigidbody>().velocity);
 					if (multiballSourceBall.GetComponent<Rigidbody>().velocity.z > 0)
 						newBall2.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*angle)*multiballSourceBall.GetComponent<Collider>().bounds.size.x*1.1f, 0, Mathf.Cos(Mathf.Deg2Rad*angle)*multiballSourceBall.GetComponent<Collider>().bounds.size.z*1.1f);
@@ -530,7 +530,7 @@ public class BonusControl : MonoBehaviour {
 					newBall2.transform.parent = multiballSourceBall.transform.parent;
 					
 					GameObject newBall3 = null;
-					newBall3 = (GameObject)Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
+					newBall3 = Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
 					angle = Vector3.Angle(Vector3.left, multiballSourceBall.GetComponent<Rigidbody>().velocity);
 					if (multiballSourceBall.GetComponent<Rigidbody>().velocity.z > 0)
 						newBall3.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*(-angle))*multiballSourceBall.GetComponent<Collider>().bounds.size.x*1.1f, 0, -Mathf.Cos(Mathf.Deg2Rad*angle)*multiballSourceBall.GetComponent<Collider>().bounds.size.z*1.1f);
@@ -547,7 +547,7 @@ public class BonusControl : MonoBehaviour {
 					
 				} else if (numberOfBalls == 5) {
 					
-					GameObject newBall2 = (GameObject)Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
+					GameObject newBall2 = Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
 					float angle = Vector3.Angle(Vector3.left, multiballSourceBall.GetComponent<Rigidbody>().velocity);
 					if (multiballSourceBall.GetComponent<Rigidbody>().velocity.z > 0)
 						newBall2.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*angle)*multiballSourceBall.GetComponent<Collider>().bounds.size.x*1.1f, 0, Mathf.Cos(Mathf.Deg2Rad*angle)*multiballSourceBall.GetComponent<Collider>().bounds.size.z*1.1f);
@@ -559,7 +559,7 @@ public class BonusControl : MonoBehaviour {
 					newBall2.transform.parent = multiballSourceBall.transform.parent;
 					
 					GameObject newBall3 = null;
-					newBall3 = (GameObject)Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
+					newBall3 = Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
 					angle = Vector3.Angle(Vector3.left, multiballSourceBall.GetComponent<Rigidbody>().velocity);
 					if (multiballSourceBall.GetComponent<Rigidbody>().velocity.z > 0)
 						newBall3.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*(-angle))*multiballSourceBall.GetComponent<Collider>().bounds.size.x*1.1f, 0, -Mathf.Cos(Mathf.Deg2Rad*angle)*multiballSourceBall.GetComponent<Collider>().bounds.size.z*1.1f);
@@ -571,7 +571,7 @@ public class BonusControl : MonoBehaviour {
 					newBall3.transform.parent = multiballSourceBall.transform.parent;
 					
 					GameObject newBall4 = null;
-					newBall4 = (GameObject)Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
+					newBall4 = Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
 					angle = Vector3.Angle(Vector3.left, multiballSourceBall.GetComponent<Rigidbody>().velocity);
 					if (multiballSourceBall.GetComponent<Rigidbody>().velocity.z > 0)
 						newBall4.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*(angle))*multiballSourceBall.GetComponent<Collider>().bounds.size.x*2.2f, 0, Mathf.Cos(Mathf.Deg2Rad*angle)*multiballSourceBall.GetComponent<Collider>().bounds.size.z*2.2f);
@@ -583,7 +583,7 @@ public class BonusControl : MonoBehaviour {
 					newBall4.transform.parent = multiballSourceBall.transform.parent;
 					
 					GameObject newBall5 = null;
-					newBall5 = (GameObject)Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
+					newBall5 = Instantiate(multiballSourceBall, multiballSourceBall.transform.position, Quaternion.identity);
 					angle = Vector3.Angle(Vector3.left, multiballSourceBall.GetComponent<Rigidbody>().velocity);
 					if (multiballSourceBall.GetComponent<Rigidbody>().velocity.z > 0)
 						newBall5.transform.Translate(Mathf.Sin(Mathf.Deg2Rad*(-angle))*multiballSourceBall.GetComponent<Collider>().bounds.size.x*2.2f, 0, -Mathf.Cos(Mathf.Deg2Rad*angle)*multiballSourceBall.GetComponent<Collider>().bounds.size.z*2.2f);

@@ -903,10 +903,10 @@ public class HUDConrolScript : MonoBehaviour
 			return;
 		}
 		
-		m_liveDot2 = Instantiate(m_liveDot1) as GameObject;
-		m_liveDot3 = Instantiate(m_liveDot1) as GameObject;
-		m_liveDot4 = Instantiate(m_liveDot1) as GameObject;
-		m_liveDot5 = Instantiate(m_liveDot1) as GameObject;		
+		m_liveDot2 = Instantiate(m_liveDot1);
+		m_liveDot3 = Instantiate(m_liveDot1);
+		m_liveDot4 = Instantiate(m_liveDot1);
+		m_liveDot5 = Instantiate(m_liveDot1);		
 		
 		m_liveDot2.transform.parent = m_liveDot1.transform.parent;
 		m_liveDot3.transform.parent = m_liveDot1.transform.parent;

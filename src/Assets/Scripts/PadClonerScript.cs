@@ -45,7 +45,7 @@ public class PadClonerScript : DefaultAction
 
     private void ClonePad()
     {
-        m_clonedPadObject = Instantiate(m_orginalPadObject, (m_orginalPadObject.transform.position + m_positionShift), m_orginalPadObject.transform.rotation) as GameObject;
+        m_clonedPadObject = Instantiate(m_orginalPadObject, (m_orginalPadObject.transform.position + m_positionShift), m_orginalPadObject.transform.rotation);
 		m_clonedPadObject.transform.Rotate(0, 180, 0);
         m_clonedPadObject.GetComponent<PadControl>().SetClone(true);
     }
