@@ -519,9 +519,9 @@ public class BlockControl : MonoBehaviour {
 		
 		Collider[] hitColliders = Physics.OverlapSphere(explosionCenter, m_explosionRadius * 1.1f);
 		
-		explosionCenter.x += (float)(Random.Range(-10,10))/100.0f;
-		explosionCenter.y += (float)(Random.Range(-10,10))/100.0f;
-		explosionCenter.z += (float)(Random.Range(-10,10))/100.0f;
+		explosionCenter.x += Random.Range(-10,10)/100.0f;
+		explosionCenter.y += Random.Range(-10,10)/100.0f;
+		explosionCenter.z += Random.Range(-10,10)/100.0f;
 		
 		foreach (Collider col in hitColliders) {
 			if(col.gameObject != gameObject && col.gameObject.tag.Contains("Block") && col.GetComponent<Rigidbody>() != null)
@@ -533,9 +533,9 @@ public class BlockControl : MonoBehaviour {
 		foreach (Collider col in closeHitColliders) {
 			if(col.gameObject != gameObject && col.gameObject.tag.Contains("Block") && col.GetComponent<Rigidbody>() != null && col.gameObject.GetComponent<BlockControl>().GetBlockType() == blockTypesEnum.BLOCK_TYPE_DESTROYABLE_EXPLODING) {
 				if(afterBallHit) {
-					StartCoroutine(col.gameObject.GetComponent<BlockControl>().BlockHittedAfterDelay((float)(Random.Range(3, 5)) / 10.0f));
+					StartCoroutine(col.gameObject.GetComponent<BlockControl>().BlockHittedAfterDelay(Random.Range(3, 5) / 10.0f));
 				} else {
-					StartCoroutine(col.gameObject.GetComponent<BlockControl>().BlockHittedAfterDelay((float)(Random.Range(2, 4)) / 10.0f));
+					StartCoroutine(col.gameObject.GetComponent<BlockControl>().BlockHittedAfterDelay(Random.Range(2, 4) / 10.0f));
 				}
 			}
 		}
@@ -554,9 +554,9 @@ public class BlockControl : MonoBehaviour {
 		
 		Collider[] hitColliders = Physics.OverlapSphere(explosionCenter, m_miniExplosionRadius);
 		
-		explosionCenter.x += (float)(Random.Range(-10,10))/100.0f;
-		explosionCenter.y += (float)(Random.Range(-10,10))/100.0f;
-		explosionCenter.z += (float)(Random.Range(-10,10))/100.0f;
+		explosionCenter.x += Random.Range(-10,10)/100.0f;
+		explosionCenter.y += Random.Range(-10,10)/100.0f;
+		explosionCenter.z += Random.Range(-10,10)/100.0f;
 		
 		foreach (Collider col in hitColliders) {
 			if(col.gameObject != gameObject && col.gameObject.tag.Contains("Block") && col.GetComponent<Rigidbody>() != null)

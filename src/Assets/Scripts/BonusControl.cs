@@ -241,7 +241,7 @@ public class BonusControl : MonoBehaviour {
 		for (int i=0; i<s_numberOfBonuses; i++) {
 			if (m_bonusActive[i]) {
 				if (m_timedBonus[i]) {
-					m_HUD.GetComponent<HUDConrolScript>().SetBonusFillPrecentage(i,(Time.time-m_bonusStartTime[i])/((float)m_bonusTimeLimit[i]));
+					m_HUD.GetComponent<HUDConrolScript>().SetBonusFillPrecentage(i,(Time.time-m_bonusStartTime[i])/m_bonusTimeLimit[i]);
 					if (Time.time-m_bonusStartTime[i]>=m_bonusTimeLimit[i]) {
 						SetBonusActive(i,false);
 					}
