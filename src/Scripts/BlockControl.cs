@@ -328,9 +328,9 @@ public class BlockControl : MonoBehaviour {
 				{
 					deductedMultipler = m_blockEnergy;
 				}
-				if(deductedMultipler < (1.0f))
+				if(deductedMultipler < 1.0f)
 				{
-					deductedMultipler = (1.0f);
+					deductedMultipler = 1.0f;
 				}
 				GameplayManagerScript.mInstance.AddMultiplerFillBarValue(deductedMultipler);
 				m_blockEnergy -= 10.0f;
@@ -368,9 +368,9 @@ public class BlockControl : MonoBehaviour {
 				{
 					deductedMultipler = m_blockEnergy;
 				}
-				if(deductedMultipler < (0.5f))
+				if(deductedMultipler < 0.5f)
 				{
-					deductedMultipler = (0.5f);
+					deductedMultipler = 0.5f;
 				}
 				GameplayManagerScript.mInstance.AddMultiplerFillBarValue(deductedMultipler);
 				m_blockEnergy -= 0.5f;
@@ -382,9 +382,9 @@ public class BlockControl : MonoBehaviour {
 				{
 					deductedMultipler = m_blockEnergy;
 				}
-				if(deductedMultipler < (1.0f))
+				if(deductedMultipler < 1.0f)
 				{
-					deductedMultipler = (1.0f);
+					deductedMultipler = 1.0f;
 				}
 				GameplayManagerScript.mInstance.AddMultiplerFillBarValue(deductedMultipler);
 				m_blockEnergy--;
@@ -397,9 +397,9 @@ public class BlockControl : MonoBehaviour {
 			{
 				deductedMultipler = m_blockEnergy;
 			}
-			if(deductedMultipler < (1.0f))
+			if(deductedMultipler < 1.0f)
 			{
-				deductedMultipler = (1.0f);
+				deductedMultipler = 1.0f;
 			}
 			GameplayManagerScript.mInstance.AddMultiplerFillBarValue(deductedMultipler);
 			m_blockEnergy--;
@@ -443,15 +443,15 @@ public class BlockControl : MonoBehaviour {
 		if(m_blockType != blockTypesEnum.BLOCK_TYPE_DESTROYABLE_EXPLODING) {
 			if(hittingPosition == Vector3.zero) {
 				if(ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_LOW) {
-					s_destroyParticlesPool_optimized.GetComponent<SimplePoolScript>().ActivateObject(transform.position, (1.0f));
+					s_destroyParticlesPool_optimized.GetComponent<SimplePoolScript>().ActivateObject(transform.position, 1.0f);
 				} else {
-					s_destroyParticlesPool.GetComponent<SimplePoolScript>().ActivateObject(transform.position, (1.0f));
+					s_destroyParticlesPool.GetComponent<SimplePoolScript>().ActivateObject(transform.position, 1.0f);
 				}
 			} else {
 				if(ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_LOW) {
-					s_destroyParticlesPool_optimized.GetComponent<SimplePoolScript>().ActivateObject(hittingPosition, (1.0f));
+					s_destroyParticlesPool_optimized.GetComponent<SimplePoolScript>().ActivateObject(hittingPosition, 1.0f);
 				} else {
-					s_destroyParticlesPool.GetComponent<SimplePoolScript>().ActivateObject(hittingPosition, (1.0f));
+					s_destroyParticlesPool.GetComponent<SimplePoolScript>().ActivateObject(hittingPosition, 1.0f);
 				}
 			}
 		}
@@ -462,9 +462,9 @@ public class BlockControl : MonoBehaviour {
 		m_hitMaterialActivationTime = Time.time;
 		
 		float addPoints = m_initialBlockEnergy;
-		if(addPoints < (1.0f))
+		if(addPoints < 1.0f)
 		{
-			addPoints = (1.0f);
+			addPoints = 1.0f;
 		}
 		if(m_blockType == blockTypesEnum.BLOCK_TYPE_DESTROYABLE_EXPLODING) {
 			addPoints *= 10.0f;
@@ -512,9 +512,9 @@ public class BlockControl : MonoBehaviour {
 		Camera.main.GetComponent<ObjectShake>().Shake(0.1f);
 		
 		if(ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_LOW) {
-			s_explosionParticlesPool_optimized.GetComponent<SimplePoolScript>().ActivateObject(transform.position, (1.0f));
+			s_explosionParticlesPool_optimized.GetComponent<SimplePoolScript>().ActivateObject(transform.position, 1.0f);
 		} else {
-			s_explosionParticlesPool.GetComponent<SimplePoolScript>().ActivateObject(transform.position, (1.0f));
+			s_explosionParticlesPool.GetComponent<SimplePoolScript>().ActivateObject(transform.position, 1.0f);
 		}
 		
 		Collider[] hitColliders = Physics.OverlapSphere(explosionCenter, m_explosionRadius * 1.1f);
@@ -547,9 +547,9 @@ public class BlockControl : MonoBehaviour {
 		Camera.main.GetComponent<ObjectShake>().Shake(0.1f);
 		
 		if(ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_LOW) {
-			s_smallExplosionParticlesPool_optimized.GetComponent<SimplePoolScript>().ActivateObject(explosionCenter, (1.0f));
+			s_smallExplosionParticlesPool_optimized.GetComponent<SimplePoolScript>().ActivateObject(explosionCenter, 1.0f);
 		} else {
-			s_smallExplosionParticlesPool.GetComponent<SimplePoolScript>().ActivateObject(explosionCenter, (1.0f));
+			s_smallExplosionParticlesPool.GetComponent<SimplePoolScript>().ActivateObject(explosionCenter, 1.0f);
 		}
 		
 		Collider[] hitColliders = Physics.OverlapSphere(explosionCenter, m_miniExplosionRadius);
