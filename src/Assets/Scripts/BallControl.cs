@@ -880,7 +880,7 @@ public class BallControl : MonoBehaviour
 		{
 			if(m_gameplayManager.GetComponent<BonusControl>().GetBonusActive(BonusControl.BONUS_TYPE_EXPLODING_BALL))
 			{
-				if(ApplicationInitialSetup.s_qualitySettings == 1 || ApplicationInitialSetup.s_qualitySettings == 2)
+				if(ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_LOW || ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_MEDIUM)
 				{
 					m_exploding_normalTrailFX_optimized.SetActive(true);
 					foreach (Transform child in m_exploding_normalTrailFX_optimized.transform)
@@ -899,7 +899,7 @@ public class BallControl : MonoBehaviour
 			}
 			else
 			{
-				if(ApplicationInitialSetup.s_qualitySettings == 1 || ApplicationInitialSetup.s_qualitySettings == 2)
+				if(ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_LOW || ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_MEDIUM)
 				{
 					m_normalTrailFX_optimized.SetActive(true);
 					foreach (Transform child in m_normalTrailFX_optimized.transform)
@@ -921,7 +921,7 @@ public class BallControl : MonoBehaviour
 		{
 			if(m_gameplayManager.GetComponent<BonusControl>().GetBonusActive(BonusControl.BONUS_TYPE_EXPLODING_BALL))
 			{
-				if(ApplicationInitialSetup.s_qualitySettings == 1 || ApplicationInitialSetup.s_qualitySettings == 2)
+				if(ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_LOW || ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_MEDIUM)
 				{
 					m_exploding_bigTrailFX_optimized.SetActive(true);
 					foreach (Transform child in m_exploding_bigTrailFX_optimized.transform)
@@ -940,7 +940,7 @@ public class BallControl : MonoBehaviour
 			}
 			else
 			{
-				if(ApplicationInitialSetup.s_qualitySettings == 1 || ApplicationInitialSetup.s_qualitySettings == 2)
+				if(ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_LOW || ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_MEDIUM)
 				{
 					m_bigTrailFX_optimized.SetActive(true);
 					foreach (Transform child in m_bigTrailFX_optimized.transform)
@@ -962,7 +962,7 @@ public class BallControl : MonoBehaviour
 		{
 			if(m_gameplayManager.GetComponent<BonusControl>().GetBonusActive(BonusControl.BONUS_TYPE_EXPLODING_BALL))
 			{
-				if(ApplicationInitialSetup.s_qualitySettings == 1 || ApplicationInitialSetup.s_qualitySettings == 2)
+				if(ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_LOW || ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_MEDIUM)
 				{
 					m_exploding_smallTrailFX_optimized.SetActive(true);
 					foreach (Transform child in m_exploding_smallTrailFX_optimized.transform)
@@ -981,7 +981,7 @@ public class BallControl : MonoBehaviour
 			}
 			else
 			{
-				if(ApplicationInitialSetup.s_qualitySettings == 1 || ApplicationInitialSetup.s_qualitySettings == 2)
+				if(ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_LOW || ApplicationInitialSetup.s_qualitySettings == EDeviceQuality.QUALITY_MEDIUM)
 				{
 					m_smallTrailFX_optimized.SetActive(true);
 					foreach (Transform child in m_smallTrailFX_optimized.transform)
