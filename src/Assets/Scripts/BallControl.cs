@@ -555,15 +555,15 @@ public class BallControl : MonoBehaviour
                 }
                 s_wallBounceFXsArrayInitTimes[smallestBallFXIndex] = Time.time;
                 m_wallBounceFxsArray[smallestBallFXIndex].SetActive(true);
-                Vector3 vec = collision.contacts[0].point;
-                vec += (collision.relativeVelocity.normalized * 0.2f);
-                m_wallBounceFxsArray[smallestBallFXIndex].transform.position = vec;
+                Vector3 fxPosition = collision.contacts[0].point;
+                fxPosition += (collision.relativeVelocity.normalized * 0.2f);
+                m_wallBounceFxsArray[smallestBallFXIndex].transform.position = fxPosition;
                 m_wallBounceFxsArray[smallestBallFXIndex].transform.Translate(0, 0.5f, 0);
-                Vector3 tempVec = collision.contacts[0].point - this.gameObject.transform.position;
+                Vector3 contactDirection = collision.contacts[0].point - this.gameObject.transform.position;
                 m_wallBounceFxsArray[smallestBallFXIndex].transform.rotation = Quaternion.identity;
-                if (Mathf.Abs(tempVec.x) > Mathf.Abs(tempVec.z))
+                if (Mathf.Abs(contactDirection.x) > Mathf.Abs(contactDirection.z))
                 {
-                    if(tempVec.x < 0)
+                    if(contactDirection.x < 0)
                     {
                         m_wallBounceFxsArray[smallestBallFXIndex].transform.Rotate(360, 90, 0);
                     }
@@ -574,7 +574,7 @@ public class BallControl : MonoBehaviour
                 }
                 else
                 {
-                    if (tempVec.z > 0)
+                    if (contactDirection.z > 0)
                     {
                         m_wallBounceFxsArray[smallestBallFXIndex].transform.Rotate(360, 180, 0);
                         // opacny

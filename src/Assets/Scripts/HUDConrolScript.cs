@@ -464,10 +464,10 @@ public class HUDConrolScript : MonoBehaviour
 					m_currentlyVisibleHudBonusIcons = 0;
 				}
 				
-				int positionsCopy = m_hudBonusIconsPositions[p_bonus];
+				int removedIconPosition = m_hudBonusIconsPositions[p_bonus];
 				for(int i=0; i<m_hudBonusIconsPositions.Length; i++)
 				{
-					if(m_hudBonusIconsPositions[i] < positionsCopy)
+					if(m_hudBonusIconsPositions[i] < removedIconPosition)
 					{
 						m_hudBonusIconsPositions[i] += m_distanceBetweenBonuses;
 					}
@@ -744,21 +744,21 @@ public class HUDConrolScript : MonoBehaviour
 		GameplayManagerScript.mInstance.PauseGame(true);
 		
 		Hashtable parameters = new Hashtable();
-		Hashtable parameters2 = new Hashtable();
-		Hashtable parameters3 = new Hashtable();
+		Hashtable tutorialHUDParameters = new Hashtable();
+		Hashtable pauseHUDParameters = new Hashtable();
 	
 		if(GameplayManagerScript.mInstance.IsPaused() == true)
 		{
 			parameters.Add("position", new Vector3(gameObject.transform.position.x, -Screen.height*2, gameObject.transform.position.z));
-			parameters2.Add("position", new Vector3(m_tutorialHUD.transform.position.x, -Screen.height*2, m_tutorialHUD.transform.position.z));
-			parameters3.Add("position", new Vector3(gameObject.transform.position.x, 0, gameObject.transform.position.z));
+			tutorialHUDParameters.Add("position", new Vector3(m_tutorialHUD.transform.position.x, -Screen.height*2, m_tutorialHUD.transform.position.z));
+			pauseHUDParameters.Add("position", new Vector3(gameObject.transform.position.x, 0, gameObject.transform.position.z));
 			ApplicationControlScript.mInstance.FadeOutScreen();
 		}
 		else
 		{
 			parameters.Add("position", new Vector3(gameObject.transform.position.x, 0, gameObject.transform.position.z));
-			parameters2.Add("position", new Vector3(m_tutorialHUD.transform.position.x, 0, m_tutorialHUD.transform.position.z));
-			parameters3.Add("position", new Vector3(gameObject.transform.position.x, Screen.height*2, gameObject.transform.position.z));
+			tutorialHUDParameters.Add("position", new Vector3(m_tutorialHUD.transform.position.x, 0, m_tutorialHUD.transform.position.z));
+			pauseHUDParameters.Add("position", new Vector3(gameObject.transform.position.x, Screen.height*2, gameObject.transform.position.z));
 			StartCoroutine(DisableAfterDelay(m_pauseHUD, 0.55f));
 			ApplicationControlScript.mInstance.FadeInScreen();
 		}
@@ -771,17 +771,17 @@ public class HUDConrolScript : MonoBehaviour
 		parameters.Add("oncompletetarget", gameObject);
 		iTween.MoveTo(gameObject, parameters);
 		
-		parameters2.Add("time", 0.75f);
-		parameters2.Add("islocal", false);
-		parameters2.Add("ignoretimescale", true);
-		parameters2.Add("easetype", iTween.EaseType.easeOutQuad);
-		iTween.MoveTo(m_tutorialHUD, parameters2);
+		tutorialHUDParameters.Add("time", 0.75f);
+		tutorialHUDParameters.Add("islocal", false);
+		tutorialHUDParameters.Add("ignoretimescale", true);
+		tutorialHUDParameters.Add("easetype", iTween.EaseType.easeOutQuad);
+		iTween.MoveTo(m_tutorialHUD, tutorialHUDParameters);
 		
-		parameters3.Add("time", 0.75f);
-		parameters3.Add("islocal", false);
-		parameters3.Add("ignoretimescale", true);
-		parameters3.Add("easetype", iTween.EaseType.easeOutQuad);
-		iTween.MoveTo(m_pauseHUD, parameters3);
+		pauseHUDParameters.Add("time", 0.75f);
+		pauseHUDParameters.Add("islocal", false);
+		pauseHUDParameters.Add("ignoretimescale", true);
+		pauseHUDParameters.Add("easetype", iTween.EaseType.easeOutQuad);
+		iTween.MoveTo(m_pauseHUD, pauseHUDParameters);
 	}
 	
 	public void PauseAnimationComplete()

@@ -35,12 +35,12 @@ public class Temp_onDevSettingsScript : MonoBehaviour {
 	
 	public void OnSliderChange_LightInten(){
 		
-		float HSBLValue  = m_lightIntenScrollBar.GetComponent<tk2dUIScrollbar>().Value;
+		float scrollbarValue  = m_lightIntenScrollBar.GetComponent<tk2dUIScrollbar>().Value;
 					
 		float minScale = 0.9f;
 		float maxScale = 1.3f;
 		
-		float tmpValue = minScale + HSBLValue * (maxScale - minScale);				
+		float tmpValue = minScale + scrollbarValue * (maxScale - minScale);				
 		
 		m_lightIntenText.text = (tmpValue).ToString();
 		m_light.GetComponent<Light>().intensity = tmpValue;
@@ -49,12 +49,12 @@ public class Temp_onDevSettingsScript : MonoBehaviour {
 	
 	public void OnSliderChange_LightShadow(){
 		
-		float HSBLValue  = m_lightShadowScrollBar.GetComponent<tk2dUIScrollbar>().Value;
+		float scrollbarValue  = m_lightShadowScrollBar.GetComponent<tk2dUIScrollbar>().Value;
 					
 		float minScale = 0.3f;
 		float maxScale = 0.8f;
 		
-		float tmpValue = minScale + HSBLValue * (maxScale - minScale);				
+		float tmpValue = minScale + scrollbarValue * (maxScale - minScale);				
 		
 		m_lightShadowText.text = (tmpValue).ToString();
 		m_light.GetComponent<Light>().shadowStrength = tmpValue;
@@ -63,12 +63,12 @@ public class Temp_onDevSettingsScript : MonoBehaviour {
 	
 	public void OnSliderChange_blockS(){
 		
-		float HSBLValue  = m_blocksS_slider.GetComponent<tk2dUIScrollbar>().Value;
+		float scrollbarValue  = m_blocksS_slider.GetComponent<tk2dUIScrollbar>().Value;
 					
 		float minScale = 0.0f;
 		float maxScale = 1.0f;
 		
-		float tmpValue = minScale + HSBLValue * (maxScale - minScale);
+		float tmpValue = minScale + scrollbarValue * (maxScale - minScale);
 		
 		tmpValue*=255;
 		
