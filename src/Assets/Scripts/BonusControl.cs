@@ -731,7 +731,7 @@ public class BonusControl : MonoBehaviour {
 			GameplayManagerScript.mInstance.GetComponent<SoundsManager>().PlayBonusActivatedElectricBallSound();
 		}
 		
-		if (!p_activate && !p_activate) {
+		if (!p_activate) {
 			GameplayManagerScript.mInstance.GetComponent<SoundsManager>().StopElectricBallSound();
 		}
 	}
