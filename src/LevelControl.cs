@@ -302,22 +302,22 @@ public class LevelControl : MonoBehaviour {
                         continue;
                     }
 
-                    base.gameObject.GetComponent<BonusControl>().SetBonusAvailableOnLevel(bonusType_number, bonusProablity);
+                    gameObject.GetComponent<BonusControl>().SetBonusAvailableOnLevel(bonusType_number, bonusProablity);
                 }
 
                 if (PlayerPrefs.GetInt("m_moreMultiballsFeatureActive") != 0)
                 {
-                    if (base.gameObject.GetComponent<BonusControl>().IsBonusAvailableOnLevel(BonusControl.BONUS_TYPE_MULTI_BALL2) == false)
+                    if (gameObject.GetComponent<BonusControl>().IsBonusAvailableOnLevel(BonusControl.BONUS_TYPE_MULTI_BALL2) == false)
                     {
-                        base.gameObject.GetComponent<BonusControl>().SetBonusAvailableOnLevel(BonusControl.BONUS_TYPE_MULTI_BALL2, 15);
+                        gameObject.GetComponent<BonusControl>().SetBonusAvailableOnLevel(BonusControl.BONUS_TYPE_MULTI_BALL2, 15);
                     }
                 }
 
                 if (PlayerPrefs.GetInt("m_moreElectricballFeatureActive") != 0)
                 {
-                    if (base.gameObject.GetComponent<BonusControl>().IsBonusAvailableOnLevel(BonusControl.BONUS_TYPE_ELECTRIC_BALL) == false)
+                    if (gameObject.GetComponent<BonusControl>().IsBonusAvailableOnLevel(BonusControl.BONUS_TYPE_ELECTRIC_BALL) == false)
                     {
-                        base.gameObject.GetComponent<BonusControl>().SetBonusAvailableOnLevel(BonusControl.BONUS_TYPE_ELECTRIC_BALL, 15);
+                        gameObject.GetComponent<BonusControl>().SetBonusAvailableOnLevel(BonusControl.BONUS_TYPE_ELECTRIC_BALL, 15);
                     }
                 }
             }
